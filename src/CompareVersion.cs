@@ -35,6 +35,7 @@ public class CompareVersion : MonoBehaviour
     {
         load.Open(0);
         inited = true;
+        CommandExecutor.LoadServerSetting();
         StartCoroutine(CompareWithVersion(serverVersionUrl));
     }
 

@@ -19,6 +19,9 @@ public class LocalButtonMgr : MonoBehaviour {
 		roleShopButtonObj = transform.Find ("BRAnchor/RoleShopButton").gameObject;
 		headSpriteObj = GameObject.Find("UIRoot/LevelChooseMap/LevelChooseController/Buttons/UI/HeadSprite/headSprite");
 		taskButtonObj = transform.Find("TLAnchor/WeekTasks").gameObject;
+		// Mended: these two were read (OnHeartBeatSuccess, OpenMist, OpenOverFlowGiftDialog) but never set.
+		messageButtonObj = transform.Find("BRAnchor/MessageButton").gameObject;
+		buyGiftDialog = transform.Find("CenterAnchor/Shop/BuyGiftDialog").GetComponent<BuyGiftDialog>();
 
 		UISprite roleShopSprite = roleShopButtonObj.GetComponentInChildren<UISprite> ();
 		// Both sprites use the current cannon id, so changing cannons needs RefreshHeadSprite or a
@@ -47,8 +50,6 @@ public class LocalButtonMgr : MonoBehaviour {
 
 	void OnHeartBeatSuccess(int mailAmount) {
 		if(mailAmount > 0) {
-			// messageButtonObj and buyGiftDialog are never assigned in this class, so these paths
-			// need them set elsewhere.
 			messageButtonObj.SetActive(true);
 		} else {
 			messageButtonObj.SetActive(false);

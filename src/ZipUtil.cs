@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.IO;
+using UnityEngine;
 
 using ICSharpCode.SharpZipLib.GZip;
 using ICSharpCode.SharpZipLib.Zip;

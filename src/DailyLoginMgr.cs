@@ -1,0 +1,6 @@
+/// <summary>
+/// The daily login's dialog (its own scripts are not part of this code): Open and Close.
+/// </summary>
+public class DailyLoginMgr : BaseDialog
+{
+}

@@ -1,0 +1,42 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// The level map. Dialogs register in the forbid table while open; a level can be chosen only while
+/// the table is empty.
+/// </summary>
+public class LevelChooseController : MonoBehaviour
+{
+	private static Dictionary<string, int> forbitDic = new Dictionary<string, int>();
+
+	public static void PutForbitDic(string key, int value)
+	{
+		forbitDic[key] = value;
+	}
+
+	public static void RemoveForbitDic(string key)
+	{
+		forbitDic.Remove(key);
+	}
+
+	/// <summary>
+	/// A tap on a level button (stage id as text): opens the prepare panel for a reached level and
+	/// lets the tutorial take its next step.
+	/// </summary>
+	public void ChooseLevel(string stageIdText)
+	{
+		int stageId = int.Parse(stageIdText);
+		if (forbitDic.Count > 0)
+		{
+			Debug.Log("level choosing is blocked while open: " + string.Join(", ", forbitDic.Keys));
+			return;
+		}
+		if (stageId <= 10000 && stageId > Player.Instance.MaxStageId + 1)
+		{
+			Debug.Log("level " + stageId + " is not reached yet");
+			return;
+		}
+		GameObject.Find("/UIRoot/Camera/LevelChooseMoudule/PreparePanel").GetComponent<PreparePanel>().SetUp(stageId);
+		Messenger.Broadcast("CheckGuideStep");
+	}
+}

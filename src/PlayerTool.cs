@@ -1,0 +1,7 @@
+public static class PlayerTool
+{
+	public static Cannon GetCannonById(int cannonId)
+	{
+		return ResourcesMgr.Instance.GetCannon(cannonId);
+	}
+}

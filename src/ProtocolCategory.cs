@@ -1,0 +1,5 @@
+public enum ProtocolCategory
+{
+	HTTP,
+	TCP
+}
