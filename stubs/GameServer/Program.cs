@@ -186,7 +186,8 @@ static class GameServer
 			if (!accounts.TryGetValue(account, out id))
 			{
 				do id = rnd.Next(100000, 1000000).ToString(); while (players.ContainsKey(id));
-				players[id] = new PlayerRec { Id = id, Data = new JObject { ["id"] = id, ["name"] = "玩家" + id } };
+				// A new player starts at data version 1, so the client takes the name and id the server gave.
+				players[id] = new PlayerRec { Id = id, DataVersion = 1, Data = new JObject { ["id"] = id, ["name"] = "玩家" + id, ["dataVersion"] = 1 } };
 				accounts[account] = id;
 			}
 			tokens[token] = who = id;
