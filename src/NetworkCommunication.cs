@@ -222,7 +222,9 @@ public class NetworkCommunication {
 				}
 			}
 			else {
+				// The peer closed: stop receiving, so that the next Send reconnects.
 				Debug.Log(ip + ":" + port + " Close connection");
+				CloseConnectAndThread();
 			}
 		}
 		catch (Exception e) {

@@ -187,7 +187,7 @@ static class GameServer
 			{
 				do id = rnd.Next(100000, 1000000).ToString(); while (players.ContainsKey(id));
 				// A new player starts at data version 1, so the client takes the name and id the server gave.
-				players[id] = new PlayerRec { Id = id, DataVersion = 1, Data = new JObject { ["id"] = id, ["name"] = "玩家" + id, ["dataVersion"] = 1 } };
+				players[id] = new PlayerRec { Id = id, DataVersion = 1, Data = new JObject { ["id"] = id, ["name"] = "玩家" + id, ["dataVersion"] = 1, ["curCannonId"] = 1 } };
 				accounts[account] = id;
 			}
 			tokens[token] = who = id;
