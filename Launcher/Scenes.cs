@@ -22,10 +22,12 @@ public static class Scenes
 		return go.AddComponent<T>();
 	}
 
-	// A list whose rows are copies of its inactive template holding the cell script T.
+	// A list whose rows are copies of its inactive template holding the cell script T, in a grid inside the scroll view.
 	static CellMgr List<T>(string path) where T : Cell
 	{
 		CellMgr list = Add<CellMgr>(path);
+		list.scrollView = Add<UIScrollView>(path + "/scrollView");
+		list.grid = Add<UIGrid>(path + "/scrollView/grid");	// the rows scroll with their view, as in NGUI
 		list.template = Add<T>(path + "/Cell", true).gameObject;
 		return list;
 	}
@@ -164,7 +166,8 @@ public static class Scenes
 			GameObject.Find(hidden).SetActive(false);
 		}
 
-		Add<HeartBeat>("/HeartBeat");
-		Add<LogUploader>("/LogUploader");
+		// New objects, as the scene brings its own: a path lookup would find the ones kept from the last load.
+		new GameObject("HeartBeat").AddComponent<HeartBeat>();
+		new GameObject("LogUploader").AddComponent<LogUploader>();
 	}
 }

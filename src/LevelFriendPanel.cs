@@ -10,10 +10,11 @@ public class LevelFriendPanel : MonoBehaviour {
 	void  Start () {
 	}
 
-	private bool CheckHaveMe(){
-		foreach(object obj in objList) {
-			PlayerFriend f = (PlayerFriend)obj;
-			if(f.PlayerId == Player.Instance.PlayerId){
+	// Mended: this looked only at the entries already added, so a player listed tenth was also written over the
+	// ninth entry and shown twice; it now looks at the whole page the server sent.
+	private bool CheckHaveMe(IList friends){
+		foreach(object obj in friends) {
+			if(((Dictionary<string, object>)obj)["playerId"].ToString() == Player.Instance.PlayerId){
 				return true;
 			}
 		}
@@ -53,19 +54,22 @@ public class LevelFriendPanel : MonoBehaviour {
 						playerFriend.Rank = rank;
 						rank ++;
 
-						// Once rank reaches 10 (the ninth entry) and the player is absent, that
-						// entry is overwritten with the player's own data and score.
-						if(rank == 10 && CheckHaveMe() == false) {
+						// Once rank reaches 10 (the ninth entry) and the player is not on the page,
+						// that entry is overwritten with the player's own data and score.
+						if(rank == 10 && CheckHaveMe(friends) == false) {
 							playerFriend.Name = Player.Instance.Name;
 							playerFriend.PlayerId = Player.Instance.Id;
 							playerFriend.CannonId = Player.Instance.CurCannonId;
 							int score = 0;
 							// Ids above 10000 are looked up as boss stages, the rest as normal
-							// stages.
+							// stages. Mended: a level the player has not played has no record (score 0);
+							// reading its score threw, and the board stayed empty.
 							if(PreparePanel.CurOpenLevel >10000) {
-								score = Player.Instance.GetPlayerBossStage(PreparePanel.CurOpenLevel).Score;
+								PlayerBossStage bossStage = Player.Instance.GetPlayerBossStage(PreparePanel.CurOpenLevel);
+								score = bossStage == null ? 0 : bossStage.Score;
 							}else{
-								score = Player.Instance.GetPlayerStage(PreparePanel.CurOpenLevel).Score;
+								PlayerStage stage = Player.Instance.GetPlayerStage(PreparePanel.CurOpenLevel);
+								score = stage == null ? 0 : stage.Score;
 							}
 
 							playerFriend.Score = score;

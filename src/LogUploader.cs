@@ -33,8 +33,10 @@ public class LogUploader : MonoBehaviour
 	}
 
 	public void Upload() {
-		// With no player id, or no log file, nothing is rescheduled and uploading stops until
-		// Upload is called again.
+		// With no player id, or no log file yet, it looks again at the next round.
+		if (Player.Instance.Id == null || !File.Exists(LogFactory.logPath)) {
+			StartCoroutine(Schedule());
+		}
 		if (Player.Instance.Id != null) {
 			if (File.Exists(LogFactory.logPath)) {
 				string[] lines = File.ReadAllLines(LogFactory.logPath);
@@ -57,7 +59,8 @@ public class LogUploader : MonoBehaviour
 				CommandExecutor.Execute(CommandConstants.LOGNEW, p,
 				                        delegate(int seq) {
 					// Only on success is the sent prefix dropped from the file. Failure and error
-					// leave it for a retry.
+					// leave it for a retry. The file is read again, so lines written meanwhile stay.
+					lines = File.ReadAllLines(LogFactory.logPath);
 					if (index < lines.Length - 1) {
                         string[] newLines = new String[lines.Length - (index + 1)];
 						Array.Copy(lines, index + 1, newLines, 0, newLines.Length);

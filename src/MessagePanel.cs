@@ -93,6 +93,15 @@ public class MessagePanel : BaseDialog
     {
         objList.Clear();
         cellMgr.Refresh(objList);
+        Player.Instance.playerMailList.RemoveAll(m => m.Type == 1);
+        RecountMail();
+    }
+
+    // Mended: answered invitations stayed in the player's pushed mail list, so the mail badge kept counting them.
+    void RecountMail()
+    {
+        Player.Instance.mailCount = Player.Instance.playerMailList.Count;
+        Player.Instance.updateMailCount = true;
     }
 
     void RemoveMail(long mailID)
@@ -107,6 +116,8 @@ public class MessagePanel : BaseDialog
             }
         }
         cellMgr.Refresh(objList);
+        Player.Instance.playerMailList.RemoveAll(m => m.Id == mailID);
+        RecountMail();
     }
 
     void RecieveMail(int type, bool isAcceped)

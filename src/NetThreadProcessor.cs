@@ -29,6 +29,7 @@ public class NetThreadProcessor  {
 		NetworkCommunicationMgr.INSTANCE.Clear();
 	};
 
+	private int netErrorType;
 	private DateTime startTime;
 	private int loadDelaySecond;
 
@@ -37,7 +38,8 @@ public class NetThreadProcessor  {
 			// Negative codes come from the socket layer and need a reconnect (type 1). Code 1006
 			// needs a fresh login (type 2).
 			if (responseException.ErrorCode < 0 || responseException.ErrorCode == 1006) {
-				int type = responseException.ErrorCode < 0 ? 1 : 2;
+				// Kept per error (not per processor), so a 1006 after a reconnect leads to a login.
+				netErrorType = responseException.ErrorCode < 0 ? 1 : 2;
 				if (dialogNetProcess == null) {
 					dialogNetProcess = delegate {
 						NetworkCommunication network = NetworkCommunicationMgr.INSTANCE.GetNetworkCommunication(SERVER.GameServer);
@@ -45,7 +47,7 @@ public class NetThreadProcessor  {
 						// re-logging in.
 						ThreadProcess oldThreadProcess = threadProcess;
 						threadProcess = delegate {
-							if (type == 1) {
+							if (netErrorType == 1) {
 								network.CloseConnectAndThread();
 								network.ReConnectAndStartThread();
 							}

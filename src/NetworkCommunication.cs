@@ -25,6 +25,7 @@ public class NetworkCommunication {
 	private int receiveTimeout = 120000;
 	private int BUFF_SIZE = 20480;
 	private bool sendSucc = true;
+	private byte[] pending = new byte[0];	// the start of a frame the last read cut off
 	private SERVER server;
 	public NetworkCommunication(SERVER server) {
 		this.server = server;
@@ -97,6 +98,7 @@ public class NetworkCommunication {
 			}
 			// A new socket is created on every connect.
 			socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+			pending = new byte[0];
 	        socket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.SendTimeout, sendTimeout);
 	        socket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReceiveTimeout, receiveTimeout);
 
@@ -180,13 +182,12 @@ public class NetworkCommunication {
 			}
 			int count = dataWrap.Socket.EndReceive(result);
 			if (count > 0) {
-				byte[] t = new byte[count];
-				byte[] data = dataWrap.Data;
-				Array.Copy(data, t, count);
+				byte[] data = pending.Concat(dataWrap.Data.Take(count)).ToArray();
+				count = data.Length;
 				int startIndex = 0;
 				List<byte[]> resultList = new List<byte[]>();
-				// Splits the buffer into frames. Stops at the first incomplete or non-positive
-				// length, and those bytes are not kept for the next read.
+				// Splits the bytes into frames. An incomplete frame at the end is kept for the next
+				// read; a non-positive length drops the rest.
 				while (true) {
 					byte[] lenByte = new byte[2];
 					int endIndex = startIndex + 2;
@@ -205,9 +206,11 @@ public class NetworkCommunication {
 						startIndex = endIndex + len;
 					}
 					else {
+						startIndex = len > 0 ? startIndex : count;
 						break;
 					}
 				}
+				pending = data.Skip(startIndex).ToArray();
 				foreach (byte[] bytes in resultList) {
 					ResponseMsgProto.ResponseMsg respHead = ProtobufUtility.DeserializeProtobuf<ResponseMsgProto.ResponseMsg>(bytes);
 					DataPackage dataPackage = new DataPackage(respHead.cmd, respHead.ret, bytes, string.Empty, respHead.seq);

@@ -175,7 +175,8 @@ namespace UnityEngine
 			var c = o as Component;
 			if (go != null)
 			{
-				if (go.activeInHierarchy) Propagate(go, false);
+				// Still active here, so Propagate would skip them: every enabled script of the tree gets OnDisable, as in Unity.
+				foreach (var k in Tree(go).SelectMany(g => g.components).ToList()) Sleep(k, true);
 				foreach (var g in Tree(go).ToList())
 				{
 					foreach (var k in g.components) Kill(k);
