@@ -76,6 +76,14 @@ public class NetworkCommunication {
 		CloseConnect();
 	}
 
+	// Mended: a read ending on a socket that a reconnect has already replaced closed the new connection and stopped
+	// its receive thread; only the current socket is closed.
+	private void CloseCurrent(Socket ended) {
+		if (ended == socket) {
+			CloseConnectAndThread();
+		}
+	}
+
 	public void ConnectAndStartThread(string ip, int port) {
 		Connect(ip, port);
 		NewThread();
@@ -227,12 +235,12 @@ public class NetworkCommunication {
 			else {
 				// The peer closed: stop receiving, so that the next Send reconnects.
 				Debug.Log(ip + ":" + port + " Close connection");
-				CloseConnectAndThread();
+				CloseCurrent(dataWrap.Socket);
 			}
 		}
 		catch (Exception e) {
 			Debugger.Log("ReceiveCallback has exception: " + e.Message + ", " + e.StackTrace);
-			CloseConnectAndThread();
+			CloseCurrent(((DataWrap)result.AsyncState).Socket);
 		}
 		finally {
 			// Always releases the receive loop, even after an error.

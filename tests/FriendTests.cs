@@ -131,7 +131,7 @@ public class FriendTests : System.IDisposable
 		c.Call("APPLYFRIEND", "friendId", me.Id);
 		d.Call("APPLYFRIEND", "friendId", me.Id);
 		// NEWMAIL pushes reach the player over TCP; the HTTP heartbeat shows the mail button with the badge.
-		Assert.True(game.WaitUntil(() => Player.Instance.playerMailList.Count(m => m.FromPlayerId == d.Id) == 1, 3));
+		Assert.True(game.WaitUntil(() => Player.Instance.playerMailList.ToArray().Count(m => m.FromPlayerId == d.Id) == 1, 3));
 		game.Run("send /HeartBeat SendHeartBeat");
 		Shows("BRAnchor/MessageButton/MailAmount", "label \"2\"");
 
@@ -145,7 +145,7 @@ public class FriendTests : System.IDisposable
 
 		OtherPlayer e = new OtherPlayer(game, "device-mail-e");
 		e.Call("APPLYFRIEND", "friendId", me.Id);
-		Assert.True(game.WaitUntil(() => Player.Instance.playerMailList.Any(m => m.FromPlayerId == e.Id), 3));
+		Assert.True(game.WaitUntil(() => Player.Instance.playerMailList.ToArray().Any(m => m.FromPlayerId == e.Id), 3));
 		game.Run("send CenterAnchor/MessagePanel OpenMessagePanel");
 		Assert.True(game.WaitUntil(() => RowObjects(MailList).Count == 2, 3));
 		game.Run("send CenterAnchor/MessagePanel AcceptAll");
@@ -155,7 +155,7 @@ public class FriendTests : System.IDisposable
 
 		OtherPlayer f = new OtherPlayer(game, "device-mail-f");
 		f.Call("APPLYFRIEND", "friendId", me.Id);
-		Assert.True(game.WaitUntil(() => Player.Instance.playerMailList.Any(m => m.FromPlayerId == f.Id), 3));
+		Assert.True(game.WaitUntil(() => Player.Instance.playerMailList.ToArray().Any(m => m.FromPlayerId == f.Id), 3));
 		game.Run("send CenterAnchor/MessagePanel OpenMessagePanel");
 		Assert.True(game.WaitUntil(() => RowObjects(MailList).Count == 1, 3));
 		game.Run("send CenterAnchor/MessagePanel RefuseAll");

@@ -39,7 +39,7 @@ public class NetTests
 			Assert.Equal(0L, other.Call("APPLYFRIEND", "friendId", player.Id)["ret"]);
 			Assert.True(game.WaitUntil(() => Amount(21) == before + 3, 5), "ADDITEM");
 			Assert.True(game.WaitUntil(() => player.playerTaskDict.ContainsKey(3) && player.playerTaskDict[3].IsComplete, 5), "NEWTASK");
-			Assert.True(game.WaitUntil(() => player.playerMailList.Any(m => m.FromPlayerId == other.Id), 5), "NEWMAIL");
+			Assert.True(game.WaitUntil(() => player.playerMailList.ToArray().Any(m => m.FromPlayerId == other.Id), 5), "NEWMAIL");
 			Assert.Equal(player.playerMailList.Count, player.mailCount);
 
 			// The HTTP heartbeat answers the server's state: a task (button shown), the day's login already
