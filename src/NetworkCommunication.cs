@@ -25,6 +25,7 @@ public class NetworkCommunication {
 	private int receiveTimeout = 120000;
 	private int BUFF_SIZE = 20480;
 	private bool sendSucc = true;
+	private readonly object connectLocker = new object();
 	private byte[] pending = new byte[0];	// the start of a frame the last read cut off
 	private SERVER server;
 	public NetworkCommunication(SERVER server) {
@@ -39,12 +40,16 @@ public class NetworkCommunication {
 	}
 
 	/// <summary>
-	/// Any running receive thread is signalled and aborted before a new one starts.
+	/// Any running receive thread is signalled and ends (aborted only if it hangs) before a new one starts.
 	/// </summary>
 	public void NewThread() {
 		if (thread != null && thread.IsAlive) {
 			StopThread();
-			thread.Abort();
+			// Mended: aborted at once, it could still reset the event the new thread waits on (and aborts
+			// in socket calls crashed the runtime); it is let end first, and aborted only if it hangs.
+			if (!thread.Join(1000)) {
+				thread.Abort();
+			}
 		}
 		stopThread = false;
 		thread = new Thread(
@@ -77,10 +82,12 @@ public class NetworkCommunication {
 	}
 
 	// Mended: a read ending on a socket that a reconnect has already replaced closed the new connection and stopped
-	// its receive thread; only the current socket is closed.
+	// its receive thread; only the current socket is closed, checked under the lock that Connect replaces it under.
 	private void CloseCurrent(Socket ended) {
-		if (ended == socket) {
-			CloseConnectAndThread();
+		lock (connectLocker) {
+			if (ended == socket) {
+				CloseConnectAndThread();
+			}
 		}
 	}
 
@@ -100,13 +107,15 @@ public class NetworkCommunication {
 
 	public void Connect(string ip, int port) {
 		try {
-			if (socket  != null && socket.Connected) {
-                socket.Shutdown(SocketShutdown.Both);
-				socket.Close();
+			lock (connectLocker) {
+				if (socket  != null && socket.Connected) {
+					socket.Shutdown(SocketShutdown.Both);
+					socket.Close();
+				}
+				// A new socket is created on every connect.
+				socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+				pending = new byte[0];
 			}
-			// A new socket is created on every connect.
-			socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
-			pending = new byte[0];
 	        socket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.SendTimeout, sendTimeout);
 	        socket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReceiveTimeout, receiveTimeout);
 
@@ -165,19 +174,23 @@ public class NetworkCommunication {
 	/// Issues one BeginReceive at a time and waits for its callback before the next.
 	/// </summary>
 	public void Receive() {
+		// Keeps to the socket it started with: a thread a reconnect replaces never reads the new one.
+		Socket current = socket;
 		while (!stopThread) {
 			try {
 				recManualEvent.Reset();
 				byte[] data = new byte[BUFF_SIZE];
-				DataWrap dataWrap = new DataWrap(socket, data);
+				DataWrap dataWrap = new DataWrap(current, data);
 
-				socket.BeginReceive(data, 0, data.Length, 0, new AsyncCallback(ReceiveCallback), dataWrap);
+				current.BeginReceive(data, 0, data.Length, 0, new AsyncCallback(ReceiveCallback), dataWrap);
 
 				recManualEvent.WaitOne();
 			}
 			catch (Exception e) {
+				// Mended: the exception thrown here ended the whole program, as nothing catches on this thread;
+				// the thread ends, and the next request finds no reply (-3) or no connection.
 				Debug.Log(server + " receive has exception: " + e.Message);
-				throw new ResponseException(-3, ip + ":" + port + ", 网络不给力，接收数据失败。");
+				return;
 			}
 		}
 	}

@@ -45,7 +45,7 @@ public class LoginFlowTests
 		}
 		LoginServer login = new GameObject("LoginServerTest").AddComponent<LoginServer>();
 		game.Run("wait 0.1");
-		int gold = player.Gold, syncs = Count("HTTP SYCNDATA player " + player.Id);
+		int gold = player.Gold, syncs = Count("HTTP SYCNDATA player " + player.Id), tcpLogins = Count("TCP LOGIN player " + player.Id);
 		Map<string, object> param = new Map<string, object> { { "deviceId", player.deviceId } };
 		Dictionary<string, object> auth = new Dictionary<string, object> { { "gameAuth", player.Auth }, { "version", "1.0.1" }, { "url", "file://" + zip } };
 		try
@@ -65,6 +65,11 @@ public class LoginFlowTests
 			Assert.True(game.WaitUntil(() => Player.Instance != player, 10), "not reloaded");
 			Assert.Equal(4321, Player.Instance.Gold);
 			Assert.True(Player.Instance.IsLogined && Player.Instance.Id == player.Id);
+			// Each LOGIN starts a TCP session on a thread of its own: both are over before the next test.
+			game.WaitUntil(() => Count("TCP LOGIN player " + player.Id) >= tcpLogins + 2, 5);
+			lock (NetHelp.TcpSessionLock)
+			{
+			}
 		}
 		finally
 		{

@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -58,7 +59,7 @@ public class NetTests
 			game.WaitUntil(() => player.playerTaskDict.ContainsKey(-1), 3);
 			player.playerTaskDict = tasks;
 			player.updateTaskCount = true;
-			foreach (PlayerMail mail in player.playerMailList.Where(m => m.FromPlayerId == other.Id).ToList())
+			foreach (PlayerMail mail in player.playerMailList.ToArray().Where(m => m.FromPlayerId == other.Id).ToList())
 			{
 				bool done = false;
 				CommandExecutor.Execute("RECECIVEMAIL", new Dictionary<string, object> { { "type", 1 }, { "mail_id", mail.Id }, { "is_accepted", false }, { "is_all", false } },
@@ -186,6 +187,32 @@ public class NetTests
 		}
 	}
 
+	// Each HTTP LOGIN and each retry logs in on a new TCP connection: the end of the old connection must neither
+	// close the new one (the next request would go out unlogged, 1006) nor leave its reads waiting (no reply, -3).
+	[Fact]
+	public void RepeatedTcpLoginsKeepTheChannelLoggedIn()
+	{
+		Player player = Player.Instance;
+		string codes = "";
+		lock (NetHelp.TcpSessionLock)	// one login at a time, as the game's own session start does
+		{
+			for (int i = 0; i < 200; i++)
+			{
+				player.GetPlayerDao().Login(player);
+				NetworkCommunicationMgr.INSTANCE.GetServerPushDataPackage("LOADFRIENDS", 5000);
+				try
+				{
+					player.GetPlayerDao().SendAddFriend(player, player.Id);
+				}
+				catch (ResponseException e)
+				{
+					codes += e.ErrorCode == 1003 ? "" : " " + e.ErrorCode;
+				}
+			}
+		}
+		Assert.Equal("", codes);
+	}
+
 	// TCP is a stream: a frame split over two reads must still arrive, whether a reply (by seq) or a push (by cmd).
 	[Fact]
 	public void FramesSplitAcrossReadsArrive()
@@ -243,6 +270,12 @@ public class NetTests
 
 static class NetHelp
 {
+	// The lock under which the game starts its TCP session after each HTTP LOGIN (on a thread of its own).
+	public static object TcpSessionLock
+	{
+		get { return typeof(PlayerDAO).GetField("sessionLocker", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null); }
+	}
+
 	public static int FreePort()
 	{
 		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
