@@ -41,10 +41,6 @@ public class CommandExecutor
 		{
 			succCallback = OnLoginStep(cmd, succCallback);
 		}
-		if (HttpClient.authServerAddress == null)
-		{
-			LoadServerSetting();
-		}
 		Dictionary<string, object> request = new Dictionary<string, object>();
 		if (param is IDictionary)
 		{

@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.IO;
 using System.IO.Compression;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using UnityEngine;
@@ -21,10 +20,7 @@ public class Game : IDisposable
 
 	public Game()
 	{
-		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		Port = ((IPEndPoint)probe.LocalEndpoint).Port;
-		probe.Stop();
+		Port = NetHelp.FreePort();
 		server = StartServer(Port);
 		Environment.SetEnvironmentVariable("GAME_SERVER_PORT", Port.ToString());
 		Data = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));

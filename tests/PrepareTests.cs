@@ -28,7 +28,7 @@ public class PrepareTests
 	public void PreparePanelShowsTheLevelBuysChosenBoostsSpendsALifeAndLoadsTheLevel()
 	{
 		Player p = Player.Instance;
-		int maxStage = p.MaxStageId, gold = p.Gold, scopes = Amount(21);
+		int maxStage = p.MaxStageId, gold = p.Gold, scopes = ShopTests.Amount(21);
 		try
 		{
 			p.Gold = 500;
@@ -76,7 +76,7 @@ public class PrepareTests
 
 			game.Run("send " + Panel + " OnStart");
 			Assert.Equal(200, p.Gold);
-			Assert.Equal(scopes + 1, Amount(21));
+			Assert.Equal(scopes + 1, ShopTests.Amount(21));
 			Assert.Equal(29, p.Live);
 			Assert.True(ShopTests.Active("/UIRoot/Camera/" + Panel + "/live"));
 			Assert.True(ShopTests.Active("/UIRoot/Camera/" + Panel + "/Body/ShieldPlayButton"));
@@ -103,12 +103,6 @@ public class PrepareTests
 	{
 		Dictionary<string, object> stage = new Dictionary<string, object> { { "stageId", id }, { "star", star }, { "gold", gold } };
 		return new Dictionary<string, object> { { "stages", new List<object> { stage } } };
-	}
-
-	static int Amount(int itemId)
-	{
-		PlayerItem item = Player.Instance.GetPlayerItem(itemId);
-		return item == null ? 0 : item.Amount;
 	}
 
 	[Fact]

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -24,18 +23,7 @@ public class ShopTests
 	// What the game logs while the command runs: a buy ending at the billing stand-in logs its Pay call.
 	public static string Logged(Game game, string line)
 	{
-		TextWriter old = Console.Out;
-		StringWriter log = new StringWriter();
-		Console.SetOut(log);
-		try
-		{
-			game.Run(line);
-		}
-		finally
-		{
-			Console.SetOut(old);
-		}
-		return log.ToString();
+		return MainLog.During(() => game.Run(line));
 	}
 
 	[Fact]
@@ -236,7 +224,7 @@ public class ShopTests
 		}
 	}
 
-	static int Amount(int itemId)
+	public static int Amount(int itemId)
 	{
 		PlayerItem item = Player.Instance.GetPlayerItem(itemId);
 		return item == null ? 0 : item.Amount;
