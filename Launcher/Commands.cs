@@ -14,6 +14,10 @@ public static class Commands
 {
 	static readonly Stopwatch clock = Stopwatch.StartNew();
 
+	// The handlers that only a payment's success runs (BasePlatformPay.PaySucc's broadcasts); refused like PaySucc.
+	static readonly HashSet<string> paidHandlers = new HashSet<string> { "NewbeeGiftMgr.Recieve", "RoleShopNew.FullLevel",
+		"ShopRolePowerInfo.FullLevel", "FirstPayBundle.CloseAndHideButton", "StarGiftDialog.CloseAndHideButton" };
+
 	// Runs one command line; returns what it prints (empty when nothing).
 	public static string Run(string line)
 	{
@@ -97,6 +101,10 @@ public static class Commands
 					if (m.Name != method || values == null)
 					{
 						continue;
+					}
+					if (paidHandlers.Contains(t.Name + "." + method))
+					{
+						return "send: " + method + " is the billing service's answer, it cannot be sent";
 					}
 					values = values.Select((v, i) => Convert.ChangeType(v, ps[i].ParameterType, CultureInfo.InvariantCulture)).ToArray();
 					if (go.activeInHierarchy && ps.Length <= 1)

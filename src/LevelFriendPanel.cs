@@ -10,8 +10,7 @@ public class LevelFriendPanel : MonoBehaviour {
 	void  Start () {
 	}
 
-	// Mended: this looked only at the entries already added, so a player listed tenth was also written over the
-	// ninth entry and shown twice; it now looks at the whole page the server sent.
+	// Whether the player is on the page the server sent.
 	private bool CheckHaveMe(IList friends){
 		foreach(object obj in friends) {
 			if(((Dictionary<string, object>)obj)["playerId"].ToString() == Player.Instance.PlayerId){
@@ -62,8 +61,7 @@ public class LevelFriendPanel : MonoBehaviour {
 							playerFriend.CannonId = Player.Instance.CurCannonId;
 							int score = 0;
 							// Ids above 10000 are looked up as boss stages, the rest as normal
-							// stages. Mended: a level the player has not played has no record (score 0);
-							// reading its score threw, and the board stayed empty.
+							// stages; a level the player has not played has no record (score 0).
 							if(PreparePanel.CurOpenLevel >10000) {
 								PlayerBossStage bossStage = Player.Instance.GetPlayerBossStage(PreparePanel.CurOpenLevel);
 								score = bossStage == null ? 0 : bossStage.Score;

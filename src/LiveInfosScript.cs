@@ -45,7 +45,7 @@ public class LiveInfosScript : MonoBehaviour {
 				timeLabel.text = mintues +":"+ (seconds >= 10 ?  seconds + string.Empty  : "0" + seconds);
 			}else{
 				Player.Instance.IsUnlimitLive = false;
-				// Mended: redraw the count, or at full lives the label kept showing unlimited lives and the timer.
+				// Redraws the count once unlimited lives end.
 				Refresh();
 			}
 		}else{
@@ -104,7 +104,6 @@ public class LiveInfosScript : MonoBehaviour {
 				player.LiveUpdateTime = DateTime.Now;
 				player.GetPlayerDao().SaveData(player);
 			}
-			// Mended: read the lives after the refill; the count from before it showed the timer again at the maximum.
 			if(player.Live < Constants.maxLiveAmount){
 				int liveSecond = totalSeconds % Constants.liveCdTime;
 				int _seconds = 59 - liveSecond % 60;

@@ -19,7 +19,6 @@ public class LocalButtonMgr : MonoBehaviour {
 		roleShopButtonObj = transform.Find ("BRAnchor/RoleShopButton").gameObject;
 		headSpriteObj = GameObject.Find("UIRoot/LevelChooseMap/LevelChooseController/Buttons/UI/HeadSprite/headSprite");
 		taskButtonObj = transform.Find("TLAnchor/WeekTasks").gameObject;
-		// Mended: these two were read (OnHeartBeatSuccess, OpenMist, OpenOverFlowGiftDialog) but never set.
 		messageButtonObj = transform.Find("BRAnchor/MessageButton").gameObject;
 		buyGiftDialog = transform.Find("CenterAnchor/Shop/BuyGiftDialog").GetComponent<BuyGiftDialog>();
 

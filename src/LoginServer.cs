@@ -161,7 +161,7 @@ public class LoginServer : MonoBehaviour
 		
 		if(reCall == false)
 		{
-			isLoading = true;	// Mended: never set, so the progress bar and tips never ran.
+			isLoading = true;
 			bar.value = 0;
 			startTime = DateTime.Now;
 			setStepMove(true, false, false, false, false);

@@ -46,7 +46,6 @@ public class MainSceneGuide : MonoBehaviour
                 transform.Find("BossMovePath").GetComponent<BossMovePath>();
             newbeeGiftMgr = GameObject.Find("/UIRoot/Camera/Panel/CenterAnchor").
                 transform.Find("NewbeeGift").GetComponent<NewbeeGiftMgr>();
-            // Mended: weekTasksMgr was read at step 5 but never set.
             weekTasksMgr = GameObject.Find("/UIRoot/Camera/Panel/CenterAnchor").transform.Find("WeekTasks").GetComponent<WeekTasksMgr>();
 
             nguiHandSprite = GameObject.Find("/UIRoot").

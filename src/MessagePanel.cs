@@ -97,7 +97,7 @@ public class MessagePanel : BaseDialog
         RecountMail();
     }
 
-    // Mended: answered invitations stayed in the player's pushed mail list, so the mail badge kept counting them.
+    // The mail badge counts the pushed mail still unanswered.
     void RecountMail()
     {
         Player.Instance.mailCount = Player.Instance.playerMailList.Count;

@@ -45,8 +45,7 @@ public class NetworkCommunication {
 	public void NewThread() {
 		if (thread != null && thread.IsAlive) {
 			StopThread();
-			// Mended: aborted at once, it could still reset the event the new thread waits on (and aborts
-			// in socket calls crashed the runtime); it is let end first, and aborted only if it hangs.
+			// The old thread is let end first, so that it cannot reset the event the new thread waits on.
 			if (!thread.Join(1000)) {
 				thread.Abort();
 			}
@@ -81,8 +80,7 @@ public class NetworkCommunication {
 		CloseConnect();
 	}
 
-	// Mended: a read ending on a socket that a reconnect has already replaced closed the new connection and stopped
-	// its receive thread; only the current socket is closed, checked under the lock that Connect replaces it under.
+	// Closes the connection only when the ended socket is still the current one (Connect replaces it under this lock).
 	private void CloseCurrent(Socket ended) {
 		lock (connectLocker) {
 			if (ended == socket) {
@@ -187,8 +185,7 @@ public class NetworkCommunication {
 				recManualEvent.WaitOne();
 			}
 			catch (Exception e) {
-				// Mended: the exception thrown here ended the whole program, as nothing catches on this thread;
-				// the thread ends, and the next request finds no reply (-3) or no connection.
+				// The thread ends; the next request finds no reply (-3) or no connection.
 				Debug.Log(server + " receive has exception: " + e.Message);
 				return;
 			}

@@ -2,19 +2,13 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Star rewards: the rows of the star table are claimed in order, each once the player's stars
+/// Star rewards: the rows of the star table come in order, each claimable once the player's stars
 /// reach its amount. The last claimed row is kept in PlayerPrefs.
 /// </summary>
 public class StarsBonusMgr : BaseDialog
 {
 	private static List<Star> stars;
 	public UILabel starLabel;
-
-	public void Open()
-	{
-		base.Open();
-		SetUp();
-	}
 
 	/// <summary>
 	/// Shows the stars against the next reward and tells the main menu whether it can be claimed.
@@ -25,23 +19,6 @@ public class StarsBonusMgr : BaseDialog
 		int total = Player.Instance.GetTotalStar();
 		DynamicButtonMgr.Instance.IsStarsEnough = next != null && total >= next.Amount;
 		starLabel.text = next == null ? total.ToString() : total + "/" + next.Amount;
-	}
-
-	public void Receive()
-	{
-		Star next = NextReward();
-		if (next == null || Player.Instance.GetTotalStar() < next.Amount)
-		{
-			return;
-		}
-		foreach (KeyValuePair<int, int> kv in next.ItemDic)
-		{
-			Player.Instance.AddItem(kv.Key, kv.Value);
-		}
-		Player.Instance.SaveData();
-		PlayerPrefs.SetString("StarsBonus", next.Id.ToString());
-		GameObject.Find("PlatformPay").transform.Find("BonusDialog").GetComponent<BonusDialog>().Open(next.ItemDic);
-		SetUp();
 	}
 
 	private Star NextReward()

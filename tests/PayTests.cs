@@ -13,6 +13,18 @@ public class PayTests
 		this.game = game;
 	}
 
+	// The start refuses the billing's answers and the handlers that only a payment's success runs.
+	[Fact]
+	public void SendRefusesPaymentResultsAndPaidHandlers()
+	{
+		foreach (string line in new[] { "/PlatformPay PaySucc 51", "/PlatformPay PayFail 51", "/PlatformPay PayCancel 51",
+			"CenterAnchor/NewbeeGift Recieve", "Shop/RoleShopNew FullLevel", "Shop/RoleShop/Skill/PowerInfo FullLevel",
+			"Shop/FirstPayBundle CloseAndHideButton", "Shop/StarGiftDialog CloseAndHideButton" })
+		{
+			Assert.EndsWith("is the billing service's answer, it cannot be sent", Commands.Run("send " + line));
+		}
+	}
+
 	[Fact]
 	public void PaymentResultsGrantPerGoodsAndFailuresGrantNothing()
 	{
