@@ -123,6 +123,7 @@ public static class Scenes
 		newbee.newbeeItemPre = Add<NewbeeItem>(center + "NewbeeGift/Body/Item");
 		NewbeeGiftFreeMgr free = Add<NewbeeGiftFreeMgr>(center + "NewbeeGift/Body/FreeGift");
 		free.newbeeItemPre = Add<NewbeeItem>(center + "NewbeeGift/Body/FreeGift/Body/Item");
+		newbee.freegift = free.gameObject;
 
 		// The other dialogs and panels of the centre.
 		FriendPanel friends = Add<FriendPanel>(center + "FriendPanel", true);
@@ -153,6 +154,7 @@ public static class Scenes
 			button.dialog = dialog;
 			button.load = load;
 			button.goldInfos = gold;
+			button.lockLabel = button.transform.Find("lockSprite/Label").GetComponent<UILabel>();
 		}
 		prepared.playButtonTransform = GameObject.Find(prepare + "Body/PlayButton").transform;
 		prepared.shieldPlayButton = Add<ShieldPlayButton>(prepare + "Body/ShieldPlayButton");

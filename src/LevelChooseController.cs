@@ -20,8 +20,8 @@ public class LevelChooseController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A tap on a level button (stage id as text): opens the prepare panel for a reached level and
-	/// lets the tutorial take its next step.
+	/// A tap on a level button (stage id as text): opens the prepare panel for a reached level of the
+	/// stage table and lets the tutorial take its next step.
 	/// </summary>
 	public void ChooseLevel(string stageIdText)
 	{
@@ -34,6 +34,11 @@ public class LevelChooseController : MonoBehaviour
 		if (stageId <= 10000 && stageId > Player.Instance.MaxStageId + 1)
 		{
 			Debug.Log("level " + stageId + " is not reached yet");
+			return;
+		}
+		if (ResourcesMgr.Instance.GetStage(0, stageId) == null)
+		{
+			Debug.Log("level " + stageId + " is not in the stage table");
 			return;
 		}
 		GameObject.Find("/UIRoot/Camera/LevelChooseMoudule/PreparePanel").GetComponent<PreparePanel>().SetUp(stageId);

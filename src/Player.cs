@@ -22,6 +22,17 @@ public class Player
 				if (instance == null)
 				{
 					instance = new Player();
+					// The platform sign-in that the sign-in receivers stored is kept from one start to the next.
+					string openid = PlayerPrefs.GetString("openid");
+					if (openid != string.Empty)
+					{
+						instance.PlatformId = openid;
+						instance.AccessToken = PlayerPrefs.GetString("access_token");
+						instance.PayToken = PlayerPrefs.GetString("pay_token");
+						instance.Pf = PlayerPrefs.GetString("pf");
+						instance.PfKey = PlayerPrefs.GetString("pfkey");
+						instance.IsCache = true;
+					}
 					if (File.Exists(SavePath))
 					{
 						instance.LoadLocalData(instance, (Dictionary<string, object>)MiniJSON.Json.Deserialize(File.ReadAllText(SavePath)));
@@ -49,7 +60,8 @@ public class Player
 	public bool IsCanLogin;
 	public bool IsPlatformLogin;
 	public string PlatformId;
-	public string PlatformAuth;
+	// The platform's access token, sent in AUTH.
+	public string PlatformAuth { get { return AccessToken; } }
 	public string AccessToken;
 	public string PayToken;
 	public string Pf;
@@ -91,7 +103,21 @@ public class Player
 	public volatile bool updateMailCount;
 	public volatile bool updateTaskCount;
 	public int mailCount;
-	public int taskCount;
+	private int claimableTaskCount;
+
+	// The claimable task count; the gift's wobble is told when it changes.
+	public int taskCount
+	{
+		get { return claimableTaskCount; }
+		set
+		{
+			if (value != claimableTaskCount)
+			{
+				needRefreshReward = true;
+			}
+			claimableTaskCount = value;
+		}
+	}
 
 	public List<PlayerMail> playerMailList = new List<PlayerMail>();
 	// Replaced, never changed in place, so the main thread can enumerate it while a push arrives.
@@ -317,7 +343,6 @@ public class Player
 		player.TcpPort = TcpPort;
 		player.IsPlatformLogin = IsPlatformLogin;
 		player.PlatformId = PlatformId;
-		player.PlatformAuth = PlatformAuth;
 		player.AccessToken = AccessToken;
 		player.PayToken = PayToken;
 		player.Pf = Pf;

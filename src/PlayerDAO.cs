@@ -32,7 +32,8 @@ public partial class PlayerDAO
 				}
 				else if (goods.PaymentType == PaymentType.Diamond)
 				{
-					diamond += (int)goods.Price;
+					// The lives refill (43) costs what BuyLiveDialog shows: 1.8 diamonds a missing life.
+					diamond += goods.Id == 43 ? (int)((Constants.maxLiveAmount - player.Live) * 1.8) : (int)goods.Price;
 				}
 			}
 			Pay(player, gold, diamond);

@@ -57,9 +57,14 @@ public class GuideTests
 			game.Run("send " + Guide + " ClickTalking");
 			Assert.False(Obj(Guide + "/Talking").activeSelf);
 			Assert.True(Obj("/UIRoot/Camera/Panel/CenterAnchor/WeekTasks").activeSelf);
-			game.Run("send /UIRoot/Camera/Panel/CenterAnchor/WeekTasks Close");
 			game.Run("send " + Prepare + " OnBack");
 			Assert.False(Obj(Guide + "/Hand").activeSelf);
+			// Closing the week tasks: step 6 shows the week-task tip until ContinueGame.
+			game.Run("send /UIRoot/Camera/Panel/CenterAnchor/WeekTasks Close");
+			Assert.Equal(7, p.GuideStep);
+			Assert.True(game.WaitUntil(() => Obj(Guide + "/WeekTaskGuide").activeSelf, 2));
+			game.Run("send " + Guide + " ContinueGame");
+			Assert.False(Obj(Guide + "/WeekTaskGuide").activeSelf);
 
 			// Stage 4 cleared (Awake then sets step 7): level 5 offers the aim skill and the guide tells of it.
 			p.MaxStageId = 4;

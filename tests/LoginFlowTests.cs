@@ -151,6 +151,12 @@ public class LoginFlowTests
 			game.Run("send /TencentReceiver LoginMessage {\"openid\":\"o1\",\"access_token\":\"a1\",\"pay_token\":\"p1\",\"pf\":\"pf1\",\"pfkey\":\"k1\"}");
 			Assert.Equal(new[] { "o1", "a1", "p1", "pf1", "k1" }, new[] { player.PlatformId, player.AccessToken, player.PayToken, player.Pf, player.PfKey });
 			Assert.Equal(new[] { "o1", "a1", "p1", "pf1", "k1" }, new[] { "openid", "access_token", "pay_token", "pf", "pfkey" }.Select(k => PlayerPrefs.GetString(k)));
+			// The next start's player takes the kept sign-in, and AUTH sends its token.
+			FieldInfo instance = typeof(Player).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static);
+			instance.SetValue(null, null);
+			Player next = Player.Instance;
+			instance.SetValue(null, player);
+			Assert.Equal(new object[] { "o1", "a1", "p1", "pf1", "k1", true }, new object[] { next.PlatformId, next.PlatformAuth, next.PayToken, next.Pf, next.PfKey, next.IsCache });
 			game.Run("send /TencentReceiver DidLogin a2,o2");
 			Assert.Equal("o2", player.PlatformId);
 			Assert.Equal("a2", PlayerPrefs.GetString("access_token"));

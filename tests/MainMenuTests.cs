@@ -241,8 +241,8 @@ public class MainBadgeTests
 			p.playerTaskDict = new[] { 1, 3, 5, 0 }.Select((progress, i) => new PlayerTask { TaskId = i + 1, Progress = progress })
 				.ToDictionary(t => t.TaskId);
 			p.updateTaskCount = true;
+			// The gift is told when the claimable count changes.
 			Assert.True(game.WaitUntil(() => reward.text == "2" && reward.gameObject.activeSelf && p.taskCount == 2, 1), reward.text);
-			p.needRefreshReward = true;
 			Assert.True(game.WaitUntil(() => gift.localScale.x > 1.01f, 1));
 			// All claimed: no badge, and the gift comes to rest.
 			foreach (PlayerTask task in p.playerTaskDict.Values)
@@ -251,7 +251,6 @@ public class MainBadgeTests
 			}
 			p.updateTaskCount = true;
 			Assert.True(game.WaitUntil(() => !reward.gameObject.activeSelf && p.taskCount == 0, 1));
-			p.needRefreshReward = true;
 			Assert.True(game.WaitUntil(() => gift.GetComponents<iTween>().Length == 0, 1.5));
 			game.Run("wait 0.4");
 			Assert.Empty(gift.GetComponents<iTween>());

@@ -36,10 +36,10 @@ public class NetTests
 		try
 		{
 			game.ServerCommand("additem " + player.Id + " 21 3");
-			game.ServerCommand("newtask " + player.Id + " 3 1");
+			game.ServerCommand("newtask " + player.Id + " 3 1 4");
 			Assert.Equal(0L, other.Call("APPLYFRIEND", "friendId", player.Id)["ret"]);
 			Assert.True(game.WaitUntil(() => Amount(21) == before + 3, 5), "ADDITEM");
-			Assert.True(game.WaitUntil(() => player.playerTaskDict.ContainsKey(3) && player.playerTaskDict[3].IsComplete, 5), "NEWTASK");
+			Assert.True(game.WaitUntil(() => player.playerTaskDict.ContainsKey(3) && player.playerTaskDict[3].IsComplete && player.playerTaskDict[3].Progress == 4, 5), "NEWTASK");
 			Assert.True(game.WaitUntil(() => player.playerMailList.ToArray().Any(m => m.FromPlayerId == other.Id), 5), "NEWMAIL");
 			Assert.Equal(player.playerMailList.Count, player.mailCount);
 

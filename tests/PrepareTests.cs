@@ -24,6 +24,27 @@ public class PrepareTests
 		p.GuideStep = step;
 	}
 
+	// A level not reached yet, or not in the stage table, is refused: the panel stays closed.
+	[Fact]
+	public void ChooseLevelRefusesLevelsNotReachedOrNotInTheStageTable()
+	{
+		Player p = Player.Instance;
+		int maxStage = p.MaxStageId;
+		try
+		{
+			p.MaxStageId = 15;
+			foreach (int stageId in new[] { 17, 16, 0, 10002 })
+			{
+				Choose(stageId);
+				Assert.False(ShopTests.Active("/UIRoot/Camera/" + Panel), "level " + stageId);
+			}
+		}
+		finally
+		{
+			p.MaxStageId = maxStage;
+		}
+	}
+
 	[Fact]
 	public void PreparePanelShowsTheLevelBuysChosenBoostsSpendsALifeAndLoadsTheLevel()
 	{
@@ -59,7 +80,9 @@ public class PrepareTests
 			string buttons = game.Run("show " + Panel + "/Body/ObjButtons");
 			Assert.Contains("skillNameLabel \"瞄准镜\"", buttons);
 			Assert.Contains("moneyLabel \"400\"", buttons);
-			Assert.Contains("lockLabel \"13关开启\"", buttons);
+			// The lock texts go to each button's lockSprite/Label, from the panel's first open on.
+			Assert.Contains("Label \"13关开启\"", buttons);
+			Assert.DoesNotMatch("lockLabel \"[^\"]", buttons);
 			game.Run("send " + Panel + " OpenSkillInfo");
 			Assert.Contains("infoLabel \"瞄准镜: 显示瞄准线并加快发射速度\n炸弹: 炸掉一片小球\"", game.Run("show " + Panel + "/Body/SkillInfoMgr"));
 			game.Run("send " + Panel + " CloseSkillInfo");

@@ -197,6 +197,11 @@ public class ShopTests
 			Assert.Equal(170, p.Diamond);
 			Assert.Equal(gold + 10000, p.Gold);
 			Assert.False(Active(Shop + "BuyGiftDialog"));
+			// The new gift (goods 44, 6 diamonds): its item-gift holds no diamonds.
+			game.Run("send Shop/BuyGiftDialog Open 1");
+			game.Run("send Shop/BuyGiftDialog Buy");
+			Assert.Equal(164, p.Diamond);
+			Assert.Equal(gold + 15000, p.Gold);
 
 			// Pack 55 through the confirm dialog.
 			int scopes = Amount(21), bombs = Amount(22);
@@ -207,7 +212,7 @@ public class ShopTests
 			Assert.Contains("itemLabel \"瞄准镜x2  炸弹x2\"", sure);
 			Assert.Contains("priceLabel \"60\"", sure);
 			game.Run("send Shop/BuyGiftDialog/SureBuyDialog BuyPack");
-			Assert.Equal(110, p.Diamond);
+			Assert.Equal(104, p.Diamond);
 			Assert.Equal(scopes + 2, Amount(21));
 			Assert.Equal(bombs + 2, Amount(22));
 			string bonus = game.Run("show /PlatformPay/BonusDialog");
@@ -312,6 +317,7 @@ public class ShopTests
 		try
 		{
 			game.Run("send CenterAnchor/NewbeeGift Open");
+			Assert.False(Active("/UIRoot/Camera/Panel/CenterAnchor/NewbeeGift/Body/FreeGift"));
 			string rows = game.Run("show CenterAnchor/NewbeeGift/grid");
 			Assert.Contains("amountLabel \"x5000\"", rows);
 			Assert.Contains("nameLabel \"钻石\"", rows);
@@ -325,7 +331,11 @@ public class ShopTests
 			Assert.True(p.HasReceivedNewbeeGift);
 			Assert.False(Active("/UIRoot/Camera/Panel/CenterAnchor/NewbeeGift"));
 
+			// The free panel, shown in the starter gift's dialog, grants a tenth and closes the dialog.
+			game.Run("send CenterAnchor/NewbeeGift Open");
+			game.Run("send NewbeeGift/Body/FreeGift Open");
 			game.Run("send NewbeeGift/Body/FreeGift RecieveFree");
+			Assert.False(Active("/UIRoot/Camera/Panel/CenterAnchor/NewbeeGift"));
 			Assert.Equal(gold + 5500, p.Gold);
 			Assert.Equal(diamond + 110, p.Diamond);
 			Assert.Equal(scopes + 10, Amount(21));
@@ -362,8 +372,9 @@ public class ShopTests
 			Assert.Equal(7, p.Live);
 			Assert.True(game.ShowsWithin("Shop/BuyLiveDialog/Body/Bottom/Item1", "priceBtnObj", 2));
 
+			// The refill costs 1.8 diamonds a missing life, as the dialog shows: 23 missing, 41.
 			game.Run("send Shop/BuyLiveDialog BuyLive");
-			Assert.Equal(40, p.Diamond);
+			Assert.Equal(49, p.Diamond);
 			Assert.Equal(30, p.Live);
 			Assert.Contains("LiveLabel \"30/30\"", game.Run("show Shop/BuyLiveDialog/Body/Top"));
 			Assert.True(Active(Shop + "BuyLiveDialog/Body/Top/Lives/Label"));

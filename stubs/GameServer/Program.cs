@@ -373,7 +373,7 @@ static class GameServer
 		return 1005;
 	}
 
-	// ---- operator lines on stdin: "additem PLAYER ITEM AMOUNT" pushes ADDITEM, "newtask PLAYER TASK [STATUS]" gives a task and pushes NEWTASK
+	// ---- operator lines on stdin: "additem PLAYER ITEM AMOUNT" pushes ADDITEM, "newtask PLAYER TASK [STATUS] [PROGRESS]" gives a task and pushes NEWTASK
 	static void Operator()
 	{
 		string line;
@@ -384,7 +384,7 @@ static class GameServer
 			{
 				PlayerRec p;
 				if (w.Length < 3 || !players.TryGetValue(w[1], out p))
-					Console.WriteLine("usage: additem PLAYER ITEM AMOUNT | newtask PLAYER TASK [STATUS] (PLAYER must exist)");
+					Console.WriteLine("usage: additem PLAYER ITEM AMOUNT | newtask PLAYER TASK [STATUS] [PROGRESS] (PLAYER must exist)");
 				else if (w[0] == "additem" && w.Length == 4)
 				{
 					ResponseAddItemCmd add = new ResponseAddItemCmd();
@@ -396,7 +396,7 @@ static class GameServer
 				{
 					p.TaskId = int.Parse(w[2]);
 					p.TaskStatus = w.Length > 3 ? int.Parse(w[3]) : 0;
-					Push(p.Id, "NEWTASK", new PlayerTaskMsg { task_id = p.TaskId, progress = 0, is_complete = p.TaskStatus == 1, time = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() });
+					Push(p.Id, "NEWTASK", new PlayerTaskMsg { task_id = p.TaskId, progress = w.Length > 4 ? int.Parse(w[4]) : 0, is_complete = p.TaskStatus == 1, time = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() });
 					Console.WriteLine("player " + p.Id + " has task " + p.TaskId + " status " + p.TaskStatus);
 				}
 			}
