@@ -17,6 +17,7 @@ public static class Commands
 	// The handlers that only a payment's success runs (BasePlatformPay.PaySucc's broadcasts); refused like PaySucc.
 	static readonly HashSet<string> paidHandlers = new HashSet<string> { "NewbeeGiftMgr.Recieve", "RoleShopNew.FullLevel",
 		"ShopRolePowerInfo.FullLevel", "FirstPayBundle.CloseAndHideButton", "StarGiftDialog.CloseAndHideButton" };
+	const string billingOnly = "send: {0} is the billing service's answer, it cannot be sent";
 
 	// Runs one command line; returns what it prints (empty when nothing).
 	public static string Run(string line)
@@ -81,7 +82,7 @@ public static class Commands
 		string rest, path = Next(args, out rest), method = Next(rest, out rest);
 		if (method == "PaySucc" || method == "PayFail" || method == "PayCancel")
 		{
-			return "send: " + method + " is the billing service's answer, it cannot be sent";
+			return string.Format(billingOnly, method);
 		}
 		GameObject go = Lookup(path);
 		if (go == null)
@@ -104,7 +105,7 @@ public static class Commands
 					}
 					if (paidHandlers.Contains(t.Name + "." + method))
 					{
-						return "send: " + method + " is the billing service's answer, it cannot be sent";
+						return string.Format(billingOnly, method);
 					}
 					values = values.Select((v, i) => Convert.ChangeType(v, ps[i].ParameterType, CultureInfo.InvariantCulture)).ToArray();
 					if (go.activeInHierarchy && ps.Length <= 1)
