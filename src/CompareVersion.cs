@@ -257,7 +257,7 @@ public class CompareVersion : MonoBehaviour
 					string[] currentUrl = serverResourceUrl.Split('.');
 					for (int j = 0; j < currentUrl.Length; j++)
 					{
-						currentNun[currentNun.Length - 2] = (Convert.ToInt32(currentNun[currentNun.Length - 1]) + 1).ToString();
+						currentUrl[currentUrl.Length - 2] = (Convert.ToInt32(currentNun[currentNun.Length - 1]) + i).ToString();
 
 						url += currentUrl[j] + (j != currentUrl.Length - 1 ? "." : string.Empty);
 					}

@@ -19,11 +19,11 @@ public class DateUtil
 
         TimeSpan ts;
         if (a > b)
-            ts = a - b;
+            ts = a.Date - b.Date;
         else
-            ts = b - a;
+            ts = b.Date - a.Date;
         double dayDiff = ts.TotalDays;
-        int dayOfWeek = Convert.ToInt32(b.DayOfWeek);
+        int dayOfWeek = Convert.ToInt32((a > b ? a : b).DayOfWeek);
         if (dayDiff < 7 && dayDiff <= dayOfWeek)
         {
             return true;

@@ -102,13 +102,15 @@ public class DynamicButtonMgr : MonoBehaviour {
 
 	/// <summary>
 	/// When the turntable is free, the on/off images alternate every 0.25 seconds through two
-	/// Invokes that cancel each other's pending call.
+	/// Invokes that cancel each other's pending call; when it is not, both are cancelled.
 	/// </summary>
 	private void TurntableJudge(){
 		if(isTurntableFree){
 			TurntableButtonAnim();
 			turntableRedPointSprite.gameObject.SetActive(true);
 		}else{
+			CancelInvoke("TurntableButtonAnim");
+			CancelInvoke("TurntableButtonAnimOff");
 			turntableOff.gameObject.SetActive(false);
 			turntableRedPointSprite.gameObject.SetActive(false);
 		}

@@ -25,7 +25,7 @@ public class FileTool
                 while (true)
                 {
                     line = sr.ReadLine();
-                    if ((line == null) || (line.Equals(string.Empty)))
+                    if (line == null)
                     {
                         break;
                     }

@@ -60,9 +60,9 @@ public class FirstPayBundle : BaseDialog {
 				
 				var spriteData = sprite.atlas.GetSprite(kv.Key.Img);
 				if (spriteData == null) {
-					// Stops filling slots at the first sprite missing from the atlas; the price
-					// label and purchase listener after the loop are then not set up.
-					return;
+					// A sprite missing from the atlas keeps the slot's size; the next item takes the next slot.
+					index++;
+					continue;
 				}
 				
 				sprite.width = spriteData.width;

@@ -50,6 +50,8 @@ public class FriendStarCell : Cell {
 			return;
 		}
 
+		// Each delete session starts and ends with the row unmarked, as the delete list does.
+		checkMark.SetActive(false);
 		checkButton.SetActive(_active);
 	}
 

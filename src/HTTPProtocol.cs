@@ -20,6 +20,10 @@ public class HTTPProtocol : Protocol
     {
         this.ip = ip;
         this.port = port;
+        if (socket != null)
+        {
+            socket.Close();
+        }
         socket = new System.Net.Sockets.Socket(System.Net.Sockets.AddressFamily.InterNetwork, System.Net.Sockets.SocketType.Stream, System.Net.Sockets.ProtocolType.Tcp);
         socket.SetSocketOption(System.Net.Sockets.SocketOptionLevel.Socket, System.Net.Sockets.SocketOptionName.SendTimeout, sendTimeout);
         socket.SetSocketOption(System.Net.Sockets.SocketOptionLevel.Socket, System.Net.Sockets.SocketOptionName.ReceiveTimeout, receiveTimeout);

@@ -85,9 +85,13 @@ public class HeartBeat : MonoBehaviour
 			}
 		} ;
 		
-		CommandExecutor.FailCallback failCallback = (int cmdOrder) =>{};
+		CommandExecutor.FailCallback failCallback = (int cmdOrder) =>{
+			StartCoroutine(Schedule());
+		};
 		
-		CommandExecutor.ErrorCallback errorCallback = (int cmdOrder) =>{};
+		CommandExecutor.ErrorCallback errorCallback = (int cmdOrder) =>{
+			StartCoroutine(Schedule());
+		};
 	
 		CommandExecutor.Execute(cmd,request,succCallback,failCallback,errorCallback);
 		

@@ -178,6 +178,7 @@ public class HttpClient : MonoBehaviour
 		
 		Remove(cmd, cmdOrder);
 		wwwFlagMap.Remove(cmd+"_"+cmdOrder);	
+		www.Dispose();
 	}
 	
 	private bool WWWErrorChecker(WWW www)

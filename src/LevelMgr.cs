@@ -8,6 +8,7 @@ using UnityEngine;
 public class LevelMgr : SingletonDestroyable<LevelMgr>
 {
 	private string levelToLoad;
+	private string waiting;
 	private int curLevel;
 	private int loadCount;
 
@@ -39,6 +40,11 @@ public class LevelMgr : SingletonDestroyable<LevelMgr>
 
 	public void LoadLevelByLoading(string levelName)
 	{
+		if (levelName == waiting)
+		{
+			return;
+		}
+		waiting = levelName;
 		levelToLoad = levelName;
 		int.TryParse(levelName, out curLevel);
 		StartCoroutine(Loading(levelName, ++loadCount));
@@ -46,7 +52,8 @@ public class LevelMgr : SingletonDestroyable<LevelMgr>
 
 	/// <summary>
 	/// The main scene waits for the login to end (at most 5 s, then it opens on the local data);
-	/// other levels load on the next frame. A later request replaces a waiting one.
+	/// other levels load on the next frame. A later request replaces a waiting one; a request for the
+	/// level already waiting (the login screen asks each frame once its bar is full) is that same load.
 	/// </summary>
 	private IEnumerator Loading(string levelName, int load)
 	{
@@ -58,6 +65,7 @@ public class LevelMgr : SingletonDestroyable<LevelMgr>
 		while (levelName == "MainScene" && !Player.Instance.IsLogined && DateTime.Now < end);
 		if (load == loadCount)
 		{
+			waiting = null;
 			Application.LoadLevel(levelName);
 		}
 	}

@@ -24,9 +24,11 @@ public class LiveInfosScript : MonoBehaviour {
 		offsetX = liveParticle.transform.localPosition.x - lives[0].transform.localPosition.x;
 		offsetY = liveParticle.transform.localPosition.y - lives[0].transform.localPosition.y;
 		StartCoroutine("Countdown");
-		// Unlimited lives are switched off and saved each time this screen starts.
-		Player.Instance.IsUnlimitLive = false;
-		Player.Instance.SaveData();
+		// Unlimited lives whose period has ended are switched off and saved when this screen starts.
+		if ((DateTime.Now - Player.Instance.RegisterTime).TotalSeconds >= Constants.unlimitCdTime) {
+			Player.Instance.IsUnlimitLive = false;
+			Player.Instance.SaveData();
+		}
 		Refresh();
 	}
 

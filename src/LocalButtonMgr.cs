@@ -91,10 +91,12 @@ public class LocalButtonMgr : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Updates only the role shop sprite, not the head sprite set in Start.
+	/// Updates the role shop sprite and the head sprite set in Start.
 	/// </summary>
 	public void RefreshHeadSprite() {
 		UISprite roleShopSprite = roleShopButtonObj.GetComponentInChildren<UISprite> ();
 		roleShopSprite.spriteName = "btn_cannon_" + Player.Instance.CurCannonId;
+		UISprite headSprite = headSpriteObj.GetComponentInChildren<UISprite> ();
+		headSprite.spriteName = "btn_cannon_" + Player.Instance.CurCannonId;
 	}
 }

@@ -238,8 +238,6 @@ public class LoginServer : MonoBehaviour
 				setStepMove(true, true, true, true, true);
 		});
 		
-		LoadMainSecen();
-		
 	}
 	
 	void LoadMainSecen()
@@ -347,12 +345,15 @@ public class LoginServer : MonoBehaviour
 				VersionController.DeleteVersionResources();
 				
 				
-				VersionController.WriteVersion((string)authRespDataDic["version"]);
-				
 				ZipUtil.UnZipFile(filePath, Application.persistentDataPath);
+				
+				VersionController.WriteVersion((string)authRespDataDic["version"]);
 				File.Delete(filePath);
 			}catch(Exception e){
 				Debugger.LogError(e.Message);
+				// A failed unpack leaves no update behind: the shipped version and tables stay, and the next
+				// start downloads it again.
+				VersionController.DeleteVersionResources();
 			}
 			
 		} else {

@@ -41,11 +41,11 @@ public class NetThreadProcessor  {
 				// Kept per error (not per processor), so a 1006 after a reconnect leads to a login.
 				netErrorType = responseException.ErrorCode < 0 ? 1 : 2;
 				if (dialogNetProcess == null) {
+					// Keeps the original work and runs it again after reconnecting or
+					// re-logging in; each retry wraps that work once.
+					ThreadProcess oldThreadProcess = threadProcess;
 					dialogNetProcess = delegate {
 						NetworkCommunication network = NetworkCommunicationMgr.INSTANCE.GetNetworkCommunication(SERVER.GameServer);
-						// Keeps the original work and runs it again after reconnecting or
-						// re-logging in.
-						ThreadProcess oldThreadProcess = threadProcess;
 						threadProcess = delegate {
 							if (netErrorType == 1) {
 								network.CloseConnectAndThread();

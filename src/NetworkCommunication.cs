@@ -70,7 +70,7 @@ public class NetworkCommunication {
 	}
 
 	public void CloseConnect() {
-		if (socket != null && socket.Connected) {
+		if (socket != null) {
 			socket.Close();
 		}
 	}
@@ -106,8 +106,10 @@ public class NetworkCommunication {
 	public void Connect(string ip, int port) {
 		try {
 			lock (connectLocker) {
-				if (socket  != null && socket.Connected) {
-					socket.Shutdown(SocketShutdown.Both);
+				if (socket  != null) {
+					if (socket.Connected) {
+						socket.Shutdown(SocketShutdown.Both);
+					}
 					socket.Close();
 				}
 				// A new socket is created on every connect.

@@ -126,6 +126,11 @@ public class PreparePanel : BaseDialog {
 			{
 				playerScore = Player.Instance.GetPlayerStage(numLevel).Score;
 			}
+			bestScoreLabel.text = playerScore + string.Empty;
+		}
+		else
+		{
+			bestScoreLabel.gameObject.SetActive(false);
 		}
 
 		//提示词

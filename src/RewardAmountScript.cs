@@ -50,7 +50,7 @@ public class RewardAmountScript : MonoBehaviour
             }
 
             //活跃度统计
-            if (task != null && task.Type == 1 && !playerTask.IsComplete && playerTask.Progress >= task.Completion)
+            if (task != null && task.Type == 1 && playerTask.Progress >= task.Completion)
             {
                 weekly += task.Activeness;
             }

@@ -24,7 +24,7 @@ public class ServerAddress {
 	/// <summary>
 	/// Formats as {ip:port}.
 	/// </summary>
-	public String ToString() {
+	public override String ToString() {
 		return "{" + ip + ":" + port + "}";
 	}
 }

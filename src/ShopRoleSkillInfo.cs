@@ -62,7 +62,7 @@ public class ShopRoleSkillInfo : MonoBehaviour
 	}
 	
 	public void ShowBtn( ){
-		maxLevelBtn.gameObject.SetActive(false);
+		maxLevelBtn.gameObject.SetActive(true);
 	}
 	
 	public void HideBtn()

@@ -45,7 +45,10 @@ public class SingletonDestroyable<T>: MonoBehaviour where T : SingletonDestroyab
 
     protected virtual void OnDestroy()
     {
-        mInstance = null;
-        _mInstance = null;
+        if (_mInstance == this)
+        {
+            mInstance = null;
+            _mInstance = null;
+        }
     }
 }

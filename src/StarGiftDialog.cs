@@ -54,7 +54,8 @@ public class StarGiftDialog : BaseDialog
                 UISpriteData settings = itemSprite.atlas.GetSprite(valuePair.Key.Img);
                 if (settings == null)
                 {
-                    return;
+                    i++;
+                    continue;
                 }
                 // Adjust the width and height
                 itemSprite.width = settings.width;

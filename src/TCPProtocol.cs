@@ -11,8 +11,7 @@ public class TCPProtocol : Protocol
 
     private System.Net.Sockets.Socket socket;
     /// <summary>
-    /// Receive waits up to 300 s, yet the option is never applied to the socket, so receives here
-    /// block without a timeout.
+    /// Receive waits up to 300 s.
     /// </summary>
     private int receiveTimeout = 300000;
     private int sendTimeout = 3000;
@@ -27,8 +26,13 @@ public class TCPProtocol : Protocol
     {
         this.ip = ip;
         this.port = port;
+        if (socket != null)
+        {
+            socket.Close();
+        }
         socket = new System.Net.Sockets.Socket(System.Net.Sockets.AddressFamily.InterNetwork, System.Net.Sockets.SocketType.Stream, System.Net.Sockets.ProtocolType.Tcp);
         socket.SetSocketOption(System.Net.Sockets.SocketOptionLevel.Socket, System.Net.Sockets.SocketOptionName.SendTimeout, sendTimeout);
+        socket.SetSocketOption(System.Net.Sockets.SocketOptionLevel.Socket, System.Net.Sockets.SocketOptionName.ReceiveTimeout, receiveTimeout);
         socket.SetSocketOption(System.Net.Sockets.SocketOptionLevel.Socket, System.Net.Sockets.SocketOptionName.Debug, true);
         try
         {
@@ -75,8 +79,8 @@ public class TCPProtocol : Protocol
             Array.Copy(reverseLen, 0, newData, 0, reverseLen.Length);
             Array.Copy(data, 0, newData, reverseLen.Length, data.Length);
             ErrorNumber = 4;
-            // Waits up to 10 ms for the socket to become writable; when it does not, the data is
-            // dropped and only a reconnect happens.
+            // Waits up to 10 ms for the socket to become writable; when it does not, it reconnects
+            // and sends on the new connection.
             if(socket.Poll(10000, System.Net.Sockets.SelectMode.SelectWrite))
             {
                 int error = socket.Send(newData);
@@ -84,6 +88,7 @@ public class TCPProtocol : Protocol
             else
             {
                 ReConnect();
+                socket.Send(newData);
             }
             ErrorNumber = 5;
 

@@ -3,6 +3,7 @@ using UnityEngine;
 using System.Xml;
 using System.IO;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class XmlUtil
 {
@@ -17,12 +18,12 @@ public class XmlUtil
         if (File.Exists(Application.persistentDataPath + "/" + fileName + ".xml"))
         {
             FileInfo fileInfo = new FileInfo(Application.persistentDataPath + "/" + fileName + ".xml");
-            StreamReader reader = fileInfo.OpenText();
             XmlDocument xmlDoc = new XmlDocument();
-            xmlDoc.Load(reader);
-            // The reader is closed only when Load succeeds. A parse exception leaves the file
-            // handle open until it is collected.
-            reader.Close();
+            // The reader is closed whether Load succeeds or throws.
+            using (StreamReader reader = fileInfo.OpenText())
+            {
+                xmlDoc.Load(reader);
+            }
             return xmlDoc;
         }
         else
@@ -59,9 +60,11 @@ public class XmlUtil
         }
 
         XmlDocument xmlDoc = new XmlDocument();
-        xmlDoc.Load(reader);
+        using (reader)
+        {
+            xmlDoc.Load(reader);
+        }
         Debug.Log(xmlDoc.ChildNodes.Count);
-        reader.Close();
         return xmlDoc;
     }
 
@@ -260,7 +263,7 @@ public class XmlUtil
                     foreach (XmlElement skillPowerNode in cannonLevelNode.SelectNodes("skill-power"))
                     {
                         int skillId = int.Parse(skillPowerNode.GetAttribute("id"));
-                        float skillValue = float.Parse(skillPowerNode.GetAttribute("value"));
+                        float skillValue = float.Parse(skillPowerNode.GetAttribute("value"), CultureInfo.InvariantCulture);
                         // A repeated skill id within one level throws on Dictionary.Add.
                         cannonLevel.GetSkillValueDic().Add(skillId, skillValue);
                     }
@@ -356,14 +359,14 @@ public class XmlUtil
             {
                 Wave wave = new Wave();
                 wave.Id = int.Parse(waveNode.GetAttribute("id"));
-                wave.Speed = float.Parse(waveNode.GetAttribute("speed"));
+                wave.Speed = float.Parse(waveNode.GetAttribute("speed"), CultureInfo.InvariantCulture);
                 wave.ElementNum = int.Parse(waveNode.GetAttribute("element-num"));
                 // A missing add-time attribute reads as an empty string, which float.Parse
                 // rejects, so the catch supplies 20. A malformed value also ends up as 20 and is
                 // not reported.
                 try
                 {
-                    wave.AddTime = float.Parse(waveNode.GetAttribute("add-time"));
+                    wave.AddTime = float.Parse(waveNode.GetAttribute("add-time"), CultureInfo.InvariantCulture);
                 }
                 catch
                 {
@@ -595,7 +598,7 @@ public class XmlUtil
 
             item.ItemType = int.Parse(node.GetAttribute("item-type"));
             item.SkillId = int.Parse(node.GetAttribute("skill-id"));
-            item.PowerValue = float.Parse(node.GetAttribute("power-value"));
+            item.PowerValue = float.Parse(node.GetAttribute("power-value"), CultureInfo.InvariantCulture);
             item.GoodsId = int.Parse(node.GetAttribute("goods-id"));
             item.CannonId = int.Parse(node.GetAttribute("cannon-id"));
             item.Img = node.GetAttribute("img");
@@ -756,7 +759,7 @@ public class XmlUtil
             g.Id = int.Parse(node.GetAttribute("id"));
             g.Name = node.GetAttribute("name");
             g.Description = node.GetAttribute("description");
-            g.Price = float.Parse(node.GetAttribute("price"));
+            g.Price = float.Parse(node.GetAttribute("price"), CultureInfo.InvariantCulture);
             g.Amount = int.Parse(node.GetAttribute("amount"));
             g.ItemId = int.Parse(node.GetAttribute("item-id"));
             g.ItemType = (ItemType)int.Parse(node.GetAttribute("item-type"));
@@ -894,7 +897,7 @@ public class XmlUtil
                 l.Reward.Add(int.Parse(reward[0]), int.Parse(reward[1]));
             }
 
-            l.ScoreAddition = float.Parse(e.GetAttribute("score-addition"));
+            l.ScoreAddition = float.Parse(e.GetAttribute("score-addition"), CultureInfo.InvariantCulture);
               
             list.Add(l);
         }

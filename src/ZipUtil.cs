@@ -97,6 +97,7 @@ public class ZipUtil
             catch (Exception e)
             {
                 Debugger.LogError(e.Message + " " + e.StackTrace);
+                throw;
             }
         }
     }
@@ -133,7 +134,8 @@ public class ZipUtil
         }
     }
 
-    private static void ZipFile(string fileDirectory, ZipOutputStream s)
+    // Entries are named by their path inside the zipped directory (prefix: the subdirectories above them).
+    private static void ZipFile(string fileDirectory, ZipOutputStream s, string prefix = "")
     {
         string[] filenames = Directory.GetFiles(fileDirectory);
 
@@ -142,7 +144,7 @@ public class ZipUtil
         {
             Debugger.Log(file);
 
-            ZipEntry entry = new ZipEntry(Path.GetFileName(file));
+            ZipEntry entry = new ZipEntry(prefix + Path.GetFileName(file));
             entry.DateTime = DateTime.Now;
             s.PutNextEntry(entry);
 
@@ -163,9 +165,9 @@ public class ZipUtil
         {
             Debugger.Log(directory);
 
-            ZipEntry entry = new ZipEntry(directory);
+            ZipEntry entry = new ZipEntry(prefix + Path.GetFileName(directory) + "/");
             s.PutNextEntry(entry);
-            ZipFile(directory, s);
+            ZipFile(directory, s, prefix + Path.GetFileName(directory) + "/");
         }
     }
 }

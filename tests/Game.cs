@@ -15,6 +15,7 @@ public class Game : IDisposable
 {
 	public readonly int Port;
 	public readonly string Data;
+	public readonly string LoginScreenAfterLogin;	// `show LoginServer` a second after LOGIN has answered
 	readonly Process server;
 	readonly StringBuilder serverOutput = new StringBuilder();
 
@@ -29,6 +30,9 @@ public class Game : IDisposable
 		EngineHost.LoadScene("LoginScene");
 		Commands.Wait(1);
 		Run("send Buttons/StarButton OnClick");
+		Assert.True(WaitUntil(() => Player.Instance.IsLogined, 30), "login: " + ServerOutput);
+		Commands.Wait(1);
+		LoginScreenAfterLogin = Commands.Run("show LoginServer");
 		Assert.True(WaitUntil(() => Application.loadedLevelName == "MainScene" && Player.Instance.IsLogined, 30), "login: " + ServerOutput);
 		Commands.Wait(1);
 	}

@@ -23,8 +23,9 @@ public class LoginFlowTests
 	}
 
 	// LoginScene is gone, so the steps of LoginServer the start runs after AUTH are run on a LoginServer of the
-	// test's own: the big-version download (unpacked inside persistentDataPath only), then LOGIN with the local
-	// data newer (SYCNDATA sends it) and with the server's data newer (the player is reloaded from it).
+	// test's own: the big-version download (a broken archive keeps the shipped version and tables; a good one is
+	// unpacked inside persistentDataPath only), then LOGIN with the local data newer (SYCNDATA sends it) and with the
+	// server's data newer (the player is reloaded from it).
 	[Fact]
 	public void BigVersionUpdateAndDataSyncBothWays()
 	{
@@ -34,7 +35,15 @@ public class LoginFlowTests
 		Assert.Equal(0, VersionController.CheckVersion("1.0.0", "1.0.0"));
 
 		Player player = Player.Instance;
-		string dir = Application.persistentDataPath, zip = Path.GetTempFileName();
+		string dir = Application.persistentDataPath, zip = Path.GetTempFileName(), broken = Path.GetTempFileName();
+		using (ZipOutputStream z = new ZipOutputStream(File.Create(broken)))
+		{
+			z.PutNextEntry(new ZipEntry("stage-configs/s2.xml"));
+			byte[] noise = new byte[8192];
+			new System.Random(1).NextBytes(noise);
+			z.Write(noise, 0, noise.Length);
+		}
+		File.WriteAllBytes(broken, File.ReadAllBytes(broken).Take(4096).ToArray());
 		using (ZipOutputStream z = new ZipOutputStream(File.Create(zip)))
 		{
 			foreach (string name in new[] { "stage-configs/s1.xml", "../escaped-net-tests.txt" })
@@ -51,7 +60,15 @@ public class LoginFlowTests
 		try
 		{
 			player.Gold = 4321;
+			player.DataVersion = 999;
+			auth["url"] = "file://" + broken;
+			login.StartCoroutine((IEnumerator)Call(login, "Downloader", param, auth));
+			Assert.True(game.WaitUntil(() => Count("HTTP SYCNDATA player " + player.Id) > syncs, 10), "no SYCNDATA");
+			Assert.Equal(ResourcesMgr.Instance.Version, VersionController.GetVersion());
+			Assert.False(Directory.Exists(dir + "/stage-configs"));
+			syncs = Count("HTTP SYCNDATA player " + player.Id);
 			player.DataVersion = 1000;
+			auth["url"] = "file://" + zip;
 			login.StartCoroutine((IEnumerator)Call(login, "Downloader", param, auth));
 			Assert.True(game.WaitUntil(() => Count("HTTP SYCNDATA player " + player.Id) > syncs, 10), "no SYCNDATA");
 			Assert.Equal("1.0.1", VersionController.GetVersion());
@@ -65,8 +82,8 @@ public class LoginFlowTests
 			Assert.True(game.WaitUntil(() => Player.Instance != player, 10), "not reloaded");
 			Assert.Equal(4321, Player.Instance.Gold);
 			Assert.True(Player.Instance.IsLogined && Player.Instance.Id == player.Id);
-			// Each LOGIN starts a TCP session on a thread of its own: both are over before the next test.
-			game.WaitUntil(() => Count("TCP LOGIN player " + player.Id) >= tcpLogins + 2, 5);
+			// Each LOGIN starts a TCP session on a thread of its own: all three are over before the next test.
+			game.WaitUntil(() => Count("TCP LOGIN player " + player.Id) >= tcpLogins + 3, 5);
 			lock (NetHelp.TcpSessionLock)
 			{
 			}
@@ -79,6 +96,7 @@ public class LoginFlowTests
 			player.SaveData();
 			VersionController.DeleteVersionResources();
 			File.Delete(zip);
+			File.Delete(broken);
 			UnityEngine.Object.Destroy(login.gameObject);
 		}
 	}
@@ -93,12 +111,13 @@ public class LoginFlowTests
 		return Regex.Matches(game.ServerOutput, Regex.Escape(text)).Count;
 	}
 
-	// CompareVersion against a server with resource version 1.1: asks, downloads and unpacks the zip, says so.
+	// CompareVersion against a server with resource version 1.2: asks, downloads and unpacks the zips of 1.1 and 1.2,
+	// says so.
 	[Fact]
 	public void ResourceUpdateIsAskedDownloadedAndUnpacked()
 	{
 		int port = NetHelp.FreePort();
-		Process server = NetHelp.StartServer(port, "resource=1.1");
+		Process server = NetHelp.StartServer(port, "resource=1.2");
 		string before = PlayerPrefs.GetString("ResourceVersion"), dir = Application.persistentDataPath;
 		GameObject go = new GameObject("CompareVersionTest");
 		try
@@ -111,8 +130,9 @@ public class LoginFlowTests
 			game.Run("send " + DialogPath + " OnOk");
 			Assert.True(game.ShowsWithin(DialogPath, "游戏更新成功", 5), game.Run("show " + DialogPath));
 			game.Run("send " + DialogPath + " OnOk");
-			Assert.Equal("resource-version:1.1", PlayerPrefs.GetString("ResourceVersion"));
-			Assert.Equal("resource-version:1.1", File.ReadAllText(dir + "/resource.txt").Trim());
+			Assert.Equal("resource-version:1.2", PlayerPrefs.GetString("ResourceVersion"));
+			Assert.Equal("resource-version:1.2", File.ReadAllText(dir + "/resource.txt").Trim());
+			Assert.True(File.Exists(dir + "/version1.1.zip"));
 		}
 		finally
 		{
@@ -123,6 +143,7 @@ public class LoginFlowTests
 			server.Kill();
 			File.Delete(dir + "/resource.txt");
 			File.Delete(dir + "/version1.1.zip");
+			File.Delete(dir + "/version1.2.zip");
 		}
 	}
 

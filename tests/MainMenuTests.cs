@@ -45,7 +45,12 @@ public class MainMenuTests
 	[Fact]
 	public void EndlessModeLeavesForLevelMinusOneAndTheMenuStartsAgainOnReturn()
 	{
-		int guideStep = Player.Instance.GuideStep;
+		Player p = Player.Instance;
+		int guideStep = p.GuideStep;
+		DateTime register = p.RegisterTime;
+		// Unlimited lives 100 s into their period: still on when the menu comes back.
+		p.IsUnlimitLive = true;
+		p.RegisterTime = DateTime.Now.AddSeconds(-100);
 		string log = MainLog.During(() =>
 		{
 			game.Run("send " + Panel + " OpenEndless");
@@ -60,6 +65,11 @@ public class MainMenuTests
 			game.Run("wait 0.1");
 		});
 		Player.Instance.GuideStep = guideStep;
+		bool unlimited = game.ShowsWithin(Panel + "/TLAnchor/LiveInfos", "amountLabel \"无限\"", 1.5) && p.IsUnlimitLive;
+		p.IsUnlimitLive = false;
+		p.RegisterTime = register;
+		p.SaveData();
+		Assert.True(unlimited);
 		Assert.Contains("scene -1 is not part of this code", log);
 		Assert.Contains("[sound] play 主界面背景音 (loop)", log);
 		Assert.Contains("currentActivity.Call Exit()", log);
@@ -133,6 +143,10 @@ public class MainMenuTests
 			p.MaxStageId = 10001;
 			Assert.True(game.WaitUntil(() => turntable.activeSelf && !week.activeSelf, 1.5));
 			Assert.True(game.WaitUntil(() => off.activeSelf, 0.6) && game.WaitUntil(() => !off.activeSelf, 0.6));
+			// The draw used: the blinking stops.
+			p.IsFreeLottery = false;
+			Assert.True(game.WaitUntil(() => !turntable.activeSelf, 1.5));
+			Assert.False(game.WaitUntil(() => off.activeSelf, 0.6));
 		}
 		finally
 		{
@@ -244,6 +258,11 @@ public class MainBadgeTests
 			// The gift is told when the claimable count changes.
 			Assert.True(game.WaitUntil(() => reward.text == "2" && reward.gameObject.activeSelf && p.taskCount == 2, 1), reward.text);
 			Assert.True(game.WaitUntil(() => gift.localScale.x > 1.01f, 1));
+			// Weekly task 3 claimed: its activeness still counts toward the chest.
+			p.playerTaskDict[3].IsComplete = true;
+			p.updateTaskCount = true;
+			game.Run("wait 0.1");
+			Assert.Equal(2, p.taskCount);
 			// All claimed: no badge, and the gift comes to rest.
 			foreach (PlayerTask task in p.playerTaskDict.Values)
 			{

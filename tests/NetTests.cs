@@ -1,11 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -52,6 +54,20 @@ public class NetTests
 			Assert.Equal(3, DynamicButtonMgr.Instance.TaskId);
 			Assert.Equal(1, DynamicButtonMgr.Instance.TaskStatus);
 			Assert.True(game.ShowsWithin(Panel + "BRAnchor/MessageButton/MailAmount", "\"" + player.mailCount + "\"", 3));
+
+			// A heartbeat that meets a network error still schedules the next one, 30 s later.
+			HeartBeat heartBeat = Game.Find<HeartBeat>("/HeartBeat");
+			ServerAddress address = HttpClient.gameServerAddress;
+			heartBeat.StopAllCoroutines();
+			HttpClient.gameServerAddress = new ServerAddress("127.0.0.1", NetHelp.FreePort());
+			game.Run("send /HeartBeat SendHeartBeat");
+			game.Run("wait 0.5");
+			HttpClient.gameServerAddress = address;
+			int beats = Regex.Matches(game.ServerOutput, "HTTP HEARTBEAT player " + player.Id).Count;
+			Time.timeScale = 100;
+			bool next = game.WaitUntil(() => Regex.Matches(game.ServerOutput, "HTTP HEARTBEAT player " + player.Id).Count > beats, 2);
+			Time.timeScale = 1;
+			Assert.True(next, "no heartbeat after the error");
 		}
 		finally
 		{
@@ -137,12 +153,17 @@ public class NetTests
 		string row = "<goods id=\"{0}\" name=\"n\" description=\"d\" price=\"1.5\" amount=\"1\" item-id=\"1\" item-type=\"1\" payment-type=\"1\" "
 			+ "free-give=\"0\" show-in-shop=\"true\" order-id=\"{1}\" img=\"i\" pay-code=\"p\" system-platform=\"0\" publish-platform=\"0\"/>";
 		File.WriteAllText(file, "<goods-list>" + string.Format(row, 901, 2) + string.Format(row, 902, 1) + "</goods-list>");
+		CultureInfo culture = Thread.CurrentThread.CurrentCulture;
 		try
 		{
 			Assert.Equal(new[] { 902, 901 }, XmlUtil.LoadGoodsList().Select(g => g.Id));
+			// A device whose numbers use a decimal comma reads the tables' dotted decimals alike.
+			Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+			Assert.Equal(1.5f, XmlUtil.LoadGoodsList()[0].Price);
 		}
 		finally
 		{
+			Thread.CurrentThread.CurrentCulture = culture;
 			File.Delete(file);
 		}
 	}
@@ -170,8 +191,13 @@ public class NetTests
 			game.Run("send " + DialogPath + " OnOk");
 			Assert.True(game.WaitUntil(() => dialog.gameObject.activeSelf, 5), "no 1006 dialog");
 			Assert.Contains(retry, game.Run("show " + DialogPath));
+			string login = "TCP LOGIN player " + Player.Instance.Id;
+			int logins = Regex.Matches(game.ServerOutput, login).Count;
 			game.Run("send " + DialogPath + " OnOk");
 			Assert.True(game.ShowsWithin(DialogPath, "好友请求发送成功", 10), game.Run("show " + DialogPath));
+			// The second retry logs in once: the first retry's reconnect is not run again.
+			game.Run("wait 0.3");
+			Assert.Equal(logins + 1, Regex.Matches(game.ServerOutput, login).Count);
 			passed = true;
 		}
 		finally

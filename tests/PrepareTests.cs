@@ -61,10 +61,12 @@ public class PrepareTests
 			game.Run("send " + Panel + " OnBack");
 			p.MaxStageId = 11;
 
-			// A gold stage played before (2 stars, 1000 of its 3000 gold): its stars and the gold still to collect.
-			p.LoadLocalData(p, Stage(10, 2, 1000));
+			// A gold stage played before (2 stars, 1000 of its 3000 gold, best score 4321): its stars, best score and the
+			// gold still to collect.
+			p.LoadLocalData(p, Stage(10, 2, 1000, 4321));
 			Choose(10);
 			Assert.Contains("GoldLabel \"2000\"", game.Run("show " + Panel + "/Body/Task"));
+			Assert.Contains("bestScoreLabel \"4321\"", game.Run("show " + Panel));
 			string stars = game.Run("show " + Panel + "/Body/Stars");
 			Assert.True(stars.Contains("Star2") && !stars.Contains("Star3"), stars);
 			game.Run("send " + Panel + " OnBack");
@@ -77,6 +79,7 @@ public class PrepareTests
 			Assert.Contains("descriptionText2 \"获得4500积分\"", shown);
 			Assert.Contains("taskSprite1 [YELLOW]", shown);
 			Assert.DoesNotContain("Star1", shown);
+			Assert.DoesNotContain("bestScoreLabel", shown);
 			string buttons = game.Run("show " + Panel + "/Body/ObjButtons");
 			Assert.Contains("skillNameLabel \"瞄准镜\"", buttons);
 			Assert.Contains("moneyLabel \"400\"", buttons);
@@ -122,9 +125,9 @@ public class PrepareTests
 		game.Run("send " + Panel + " OnBack");
 	}
 
-	static Dictionary<string, object> Stage(int id, int star, int gold)
+	static Dictionary<string, object> Stage(int id, int star, int gold, int score = 0)
 	{
-		Dictionary<string, object> stage = new Dictionary<string, object> { { "stageId", id }, { "star", star }, { "gold", gold } };
+		Dictionary<string, object> stage = new Dictionary<string, object> { { "stageId", id }, { "star", star }, { "gold", gold }, { "score", score } };
 		return new Dictionary<string, object> { { "stages", new List<object> { stage } } };
 	}
 

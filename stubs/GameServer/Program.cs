@@ -42,6 +42,7 @@ static class GameServer
 	static int port = 8600, tcpPort;
 	static string bigVersion = "1.0.0", resVersion = "1.0", programVersion = "1.0.0", zipName;
 	static byte[] zip;
+	static readonly Dictionary<string, byte[]> stepZips = new Dictionary<string, byte[]>();	// "/version1.N.zip" for each step up to the current
 
 	static void Main(string[] args)
 	{
@@ -55,7 +56,10 @@ static class GameServer
 		}
 		tcpPort = port + 1;
 		zipName = "version" + resVersion + ".zip";
-		zip = MakeZip("resource.txt", "resource-version:" + resVersion + "\n");
+		string major = resVersion.Substring(0, resVersion.IndexOf('.') + 1);
+		for (int n = 1; n <= int.Parse(resVersion.Substring(major.Length)); n++)
+			stepZips["/version" + major + n + ".zip"] = zip = MakeZip("resource.txt", "resource-version:" + major + n + "\n");
+		if (zip == null) zip = MakeZip("resource.txt", "resource-version:" + resVersion + "\n");
 
 		TcpListener tcp = new TcpListener(IPAddress.Loopback, tcpPort);
 		tcp.Start();
@@ -97,7 +101,7 @@ static class GameServer
 		return ms.ToArray();
 	}
 
-	// ---- HTTP: POST / carries a command (4 bytes + gzip of JSON), GET serves version.txt and the resource zip
+	// ---- HTTP: POST / carries a command (4 bytes + gzip of JSON), GET serves version.txt and the resource zips
 	static void Handle(HttpListenerContext ctx)
 	{
 		byte[] answer;
@@ -109,9 +113,10 @@ static class GameServer
 					["program_version"] = programVersion,
 					["resource_version"] = "resource-version:" + resVersion,
 					["url"] = Url(zipName),
-					["resource_version_size"] = new JArray(Enumerable.Repeat(zip.Length, int.Parse(resVersion.Substring(resVersion.IndexOf('.') + 1))))
+					["resource_version_size"] = new JArray(stepZips.Values.Select(z => z.Length))
 				}.ToString(Formatting.None));
 			else if (path == "/" + zipName) answer = zip;
+			else if (stepZips.ContainsKey(path)) answer = stepZips[path];
 			else { answer = new byte[0]; ctx.Response.StatusCode = 404; }
 			Console.WriteLine("GET " + path + " " + ctx.Response.StatusCode);
 		}
