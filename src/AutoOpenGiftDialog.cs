@@ -54,7 +54,8 @@ public class AutoOpenGiftDialog : BaseDialog
             UISpriteData data = sprite.atlas.GetSprite(valuePair.Key.Img);
             if (data == null)
             {
-                return;
+                i++;
+                continue;
             }
 
             sprite.width = data.width;

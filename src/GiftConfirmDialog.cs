@@ -73,9 +73,9 @@ public class GiftConfirmDialog :MonoBehaviour {
 			
 			var spriteData = sprite.atlas.GetSprite(kv.Key.Img);
 			if (spriteData == null) {
-				// A sprite missing from the atlas ends Init early, leaving the gift name label
-				// unchanged.
-				return;
+				// A sprite missing from the atlas keeps the slot's size; the next item takes the next slot.
+				index++;
+				continue;
 			}
 			
 			sprite.width = spriteData.width;
