@@ -5,6 +5,7 @@ using System.IO;
 using System.IO.Compression;
 using System.Net;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -50,6 +51,12 @@ public class Game : IDisposable
 	}
 
 	public string ServerOutput { get { lock (serverOutput) { return serverOutput.ToString(); } } }
+
+	// How many times the server stand-in has printed the text.
+	public int ServerCount(string text)
+	{
+		return Regex.Matches(ServerOutput, Regex.Escape(text)).Count;
+	}
 
 	// A line typed at the server stand-in's console (additem, newtask).
 	public void ServerCommand(string line)

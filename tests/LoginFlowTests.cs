@@ -5,7 +5,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Text.RegularExpressions;
 using ICSharpCode.SharpZipLib.Zip;
 using UnityEngine;
 using Xunit;
@@ -54,7 +53,7 @@ public class LoginFlowTests
 		}
 		LoginServer login = new GameObject("LoginServerTest").AddComponent<LoginServer>();
 		game.Run("wait 0.1");
-		int gold = player.Gold, syncs = Count("HTTP SYCNDATA player " + player.Id), tcpLogins = Count("TCP LOGIN player " + player.Id);
+		int gold = player.Gold, syncs = game.ServerCount("HTTP SYCNDATA player " + player.Id), tcpLogins = game.ServerCount("TCP LOGIN player " + player.Id);
 		Map<string, object> param = new Map<string, object> { { "deviceId", player.deviceId } };
 		Dictionary<string, object> auth = new Dictionary<string, object> { { "gameAuth", player.Auth }, { "version", "1.0.1" }, { "url", "file://" + zip } };
 		try
@@ -63,14 +62,14 @@ public class LoginFlowTests
 			player.DataVersion = 999;
 			auth["url"] = "file://" + broken;
 			login.StartCoroutine((IEnumerator)Call(login, "Downloader", param, auth));
-			Assert.True(game.WaitUntil(() => Count("HTTP SYCNDATA player " + player.Id) > syncs, 10), "no SYCNDATA");
+			Assert.True(game.WaitUntil(() => game.ServerCount("HTTP SYCNDATA player " + player.Id) > syncs, 10), "no SYCNDATA");
 			Assert.Equal(ResourcesMgr.Instance.Version, VersionController.GetVersion());
 			Assert.False(Directory.Exists(dir + "/stage-configs"));
-			syncs = Count("HTTP SYCNDATA player " + player.Id);
+			syncs = game.ServerCount("HTTP SYCNDATA player " + player.Id);
 			player.DataVersion = 1000;
 			auth["url"] = "file://" + zip;
 			login.StartCoroutine((IEnumerator)Call(login, "Downloader", param, auth));
-			Assert.True(game.WaitUntil(() => Count("HTTP SYCNDATA player " + player.Id) > syncs, 10), "no SYCNDATA");
+			Assert.True(game.WaitUntil(() => game.ServerCount("HTTP SYCNDATA player " + player.Id) > syncs, 10), "no SYCNDATA");
 			Assert.Equal("1.0.1", VersionController.GetVersion());
 			Assert.True(File.Exists(dir + "/stage-configs/s1.xml"));
 			Assert.False(File.Exists(dir + "/../escaped-net-tests.txt"));
@@ -83,7 +82,7 @@ public class LoginFlowTests
 			Assert.Equal(4321, Player.Instance.Gold);
 			Assert.True(Player.Instance.IsLogined && Player.Instance.Id == player.Id);
 			// Each LOGIN starts a TCP session on a thread of its own: all three are over before the next test.
-			game.WaitUntil(() => Count("TCP LOGIN player " + player.Id) >= tcpLogins + 3, 5);
+			game.WaitUntil(() => game.ServerCount("TCP LOGIN player " + player.Id) >= tcpLogins + 3, 5);
 			lock (NetHelp.TcpSessionLock)
 			{
 			}
@@ -104,11 +103,6 @@ public class LoginFlowTests
 	static object Call(object target, string method, params object[] args)
 	{
 		return target.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(target, args);
-	}
-
-	int Count(string text)
-	{
-		return Regex.Matches(game.ServerOutput, Regex.Escape(text)).Count;
 	}
 
 	// CompareVersion against a server with resource version 1.2: asks, downloads and unpacks the zips of 1.1 and 1.2,

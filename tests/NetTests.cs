@@ -7,7 +7,6 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
-using System.Text.RegularExpressions;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -63,9 +62,9 @@ public class NetTests
 			game.Run("send /HeartBeat SendHeartBeat");
 			game.Run("wait 0.5");
 			HttpClient.gameServerAddress = address;
-			int beats = Regex.Matches(game.ServerOutput, "HTTP HEARTBEAT player " + player.Id).Count;
+			int beats = game.ServerCount("HTTP HEARTBEAT player " + player.Id);
 			Time.timeScale = 100;
-			bool next = game.WaitUntil(() => Regex.Matches(game.ServerOutput, "HTTP HEARTBEAT player " + player.Id).Count > beats, 2);
+			bool next = game.WaitUntil(() => game.ServerCount("HTTP HEARTBEAT player " + player.Id) > beats, 2);
 			Time.timeScale = 1;
 			Assert.True(next, "no heartbeat after the error");
 		}
@@ -192,12 +191,12 @@ public class NetTests
 			Assert.True(game.WaitUntil(() => dialog.gameObject.activeSelf, 5), "no 1006 dialog");
 			Assert.Contains(retry, game.Run("show " + DialogPath));
 			string login = "TCP LOGIN player " + Player.Instance.Id;
-			int logins = Regex.Matches(game.ServerOutput, login).Count;
+			int logins = game.ServerCount(login);
 			game.Run("send " + DialogPath + " OnOk");
 			Assert.True(game.ShowsWithin(DialogPath, "好友请求发送成功", 10), game.Run("show " + DialogPath));
 			// The second retry logs in once: the first retry's reconnect is not run again.
 			game.Run("wait 0.3");
-			Assert.Equal(logins + 1, Regex.Matches(game.ServerOutput, login).Count);
+			Assert.Equal(logins + 1, game.ServerCount(login));
 			passed = true;
 		}
 		finally
