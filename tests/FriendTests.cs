@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 8-10: the friends board, the level friends board and the friend invitations mail.
+// The friends board, the level friends board and the friend invitations mail.
 [Collection("game")]
 public class FriendTests : System.IDisposable
 {

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 17: the tutorial on the main screen (MainSceneGuide), walked by the taps it asks for.
+// The tutorial on the main screen (MainSceneGuide), walked by the taps it asks for.
 [Collection("game")]
 public class GuideTests
 {

@@ -9,7 +9,7 @@ using ICSharpCode.SharpZipLib.Zip;
 using UnityEngine;
 using Xunit;
 
-// The start beyond the first login (job 1), the update check (2), the platform sign-in (3).
+// The start beyond the first login, the update check, the platform sign-in.
 [Collection("game")]
 public class LoginFlowTests
 {

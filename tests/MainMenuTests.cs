@@ -25,7 +25,7 @@ public static class MainLog
 	}
 }
 
-// Job 4: the main menu (MainSceneScript, LocalButtonMgr, DynamicButtonMgr).
+// The main menu (MainSceneScript, LocalButtonMgr, DynamicButtonMgr).
 [Collection("game")]
 public class MainMenuTests
 {
@@ -158,7 +158,7 @@ public class MainMenuTests
 	}
 }
 
-// Job 5: the status badges.
+// The status badges.
 [Collection("game")]
 public class MainBadgeTests
 {

@@ -11,7 +11,7 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-// Heartbeats and pushes (job 6), log upload (7), data tables (22), the network layers (23).
+// Heartbeats and pushes, log upload, data tables, the network layers.
 [Collection("game")]
 public class NetTests
 {

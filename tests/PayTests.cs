@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Job 18: the platform pay component. Its Pay reaches the billing stand-in (answers unpaid); the billing's answers
+// The platform pay component. Its Pay reaches the billing stand-in (answers unpaid); the billing's answers
 // PaySucc, PayFail and PayCancel are called here directly.
 [Collection("game")]
 public class PayTests

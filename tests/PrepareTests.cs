@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// Job 16: the level preparation panel.
+// The level preparation panel.
 [Collection("game")]
 public class PrepareTests
 {

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 11, 12, 13, 14, 15 and 19: the shops, the gift dialogs, the starter gift, lives and the bag cells.
+// The shops, the gift dialogs, the starter gift, lives and the bag cells.
 [Collection("game")]
 public class ShopTests
 {

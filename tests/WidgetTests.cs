@@ -5,7 +5,7 @@ using System.Text;
 using UnityEngine;
 using Xunit;
 
-// Job 20: reward and widget views; job 21: the image downloader and its cache.
+// Reward and widget views; the image downloader and its cache.
 [Collection("game")]
 public class WidgetTests
 {
