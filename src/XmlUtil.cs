@@ -90,8 +90,7 @@ public class XmlUtil
         XmlNodeList nodelist = node.ChildNodes;
         foreach (XmlNode sNode in nodelist)
         {
-            Stage word = ParseStageXmlElement((XmlElement)sNode);
-            list.Add(word);
+            list.Add(ParseStageXmlElement((XmlElement)sNode));
         }
 
         return list;
@@ -479,10 +478,8 @@ public class XmlUtil
                 VictoryCondition vc = new VictoryCondition();
                 vc.Id = int.Parse(victoryConditionNode.GetAttribute("id"));
                 vc.VictoryConditionId = int.Parse(victoryConditionNode.GetAttribute("victory-condition-id"));
-                int v1 = int.Parse(victoryConditionNode.GetAttribute("value1"));
-                int v2 = int.Parse(victoryConditionNode.GetAttribute("value2"));
-                vc.Value1 = v1;
-                vc.Value2 = v2;
+                vc.Value1 = int.Parse(victoryConditionNode.GetAttribute("value1"));
+                vc.Value2 = int.Parse(victoryConditionNode.GetAttribute("value2"));
 
                 vc.Description = victoryConditionNode.GetAttribute("description");
 
@@ -892,8 +889,8 @@ public class XmlUtil
             l.Exp = int.Parse(e.GetAttribute("exp"));
             l.Reward = new Dictionary<int, int>();
             // Same "id_amount" reward format as the other loaders. A duplicate id throws.
-            foreach(string s in e.GetAttribute("reward").ToString().Split('|')){
-                string[] reward = s.ToString().Split('_');
+            foreach(string s in e.GetAttribute("reward").Split('|')){
+                string[] reward = s.Split('_');
                 l.Reward.Add(int.Parse(reward[0]), int.Parse(reward[1]));
             }
 

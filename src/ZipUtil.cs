@@ -17,8 +17,7 @@ public class ZipUtil
         GZipOutputStream gzip = new GZipOutputStream(ms);
         gzip.Write(data, 0, data.Length);
         gzip.Close();
-        byte[] compressedData = ms.ToArray();
-        return compressedData;
+        return ms.ToArray();
     }
 
     /// <summary>
@@ -34,8 +33,7 @@ public class ZipUtil
         {
             ms.Write(buffer, 0, size);
         }
-        byte[] decompressedData = ms.ToArray();
-        return decompressedData;
+        return ms.ToArray();
     }
     public static void UnZipFile(string zipFilePath, string dirDirectory)
     {
