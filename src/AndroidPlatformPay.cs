@@ -8,11 +8,11 @@ public class AndroidPlatformPay : BasePlatformPay
 
     public override void Pay(Goods goods)
     {
-        using (AndroidJavaClass jo1 = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+        using (AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
         {
-            using (AndroidJavaObject jo2 = jo1.GetStatic<AndroidJavaObject>("currentActivity"))
+            using (AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity"))
             {
-                jo2.Call("Pay", new object[] { goods.Id.ToString(), goods.Price, goods.Name, goods.Description, goods.PayCode });
+                activity.Call("Pay", new object[] { goods.Id.ToString(), goods.Price, goods.Name, goods.Description, goods.PayCode });
             }
         }
     }

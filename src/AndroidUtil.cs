@@ -9,12 +9,12 @@ public static class AndroidUtil
 	/// <summary>
 	/// The activity converts the GIF file at filePath to PNG in place.
 	/// </summary>
-	public static void GiftConvertPng(string filePath)
+	public static void GifConvertPng(string filePath)
 	{
 		CallActivity("gifConvertPng", filePath);
 	}
 
-	public static void GiftConvertPng(byte[] gifBytes, string outPath)
+	public static void GifConvertPng(byte[] gifBytes, string outPath)
 	{
 		File.WriteAllBytes(outPath, gifBytes);
 		FileTool.GifConvertPNG(outPath);

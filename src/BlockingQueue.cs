@@ -104,7 +104,7 @@ internal class BlockingQueue<T> {
 	/// <summary>
 	/// Enqueues only if the lock is free right now, and reports whether it got the lock.
 	/// </summary>
-	public bool TryDequeue(T element) {
+	public bool TryEnqueue(T element) {
         if (Monitor.TryEnter(queue)) {
 			try {
 				Enqueue(element);

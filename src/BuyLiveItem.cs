@@ -21,7 +21,7 @@ public class BuyLiveItem : MonoBehaviour {
 
 	private GameObject liveObj;
 	private Vector3 srcPosition;
-	private Vector3 posPosition;
+	private Vector3 destPosition;
 
 	private bool isInit;
 
@@ -30,7 +30,7 @@ public class BuyLiveItem : MonoBehaviour {
 		if(!isInit){
 			liveObj = transform.Find("Live").gameObject;
 			srcPosition = liveObj.transform.position;
-			posPosition = GameObject.Find("/UIRoot/Camera/Panel/CenterAnchor/Shop/BuyLiveDialog/Body/Top/Lives/Live").transform.position;
+			destPosition = GameObject.Find("/UIRoot/Camera/Panel/CenterAnchor/Shop/BuyLiveDialog/Body/Top/Lives/Live").transform.position;
 			isInit = true;
 		} 
 	}
@@ -100,7 +100,7 @@ public class BuyLiveItem : MonoBehaviour {
 	private void LiveAnimPlay() {
 		liveObj.gameObject.SetActive(true);
 		liveObj.transform.position = srcPosition;
-		iTween.MoveTo(liveObj, iTween.Hash("position", posPosition,
+		iTween.MoveTo(liveObj, iTween.Hash("position", destPosition,
 		                                   "time", 0.6f,
 		                                   "oncomplete", "LiveAnimEnd",
 		                                   "oncompletetarget", gameObject,

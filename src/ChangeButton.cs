@@ -10,19 +10,19 @@ public class ChangeButton : MonoBehaviour {
     private GameObject changeBtnObj;
     private GameObject startBtnObj;
 
-    private Vector3 v1 = new Vector3(0f, -278f ,0f);    //设置平台选择按钮的坐标
-    private Vector3 v2 = new Vector3(0f, -408f, 0f);    //设置设备选择按钮的坐标
+    private Vector3 platformBtnPosition = new Vector3(0f, -278f ,0f);    //设置平台选择按钮的坐标
+    private Vector3 deviceBtnPosition = new Vector3(0f, -408f, 0f);    //设置设备选择按钮的坐标
 
 	// Use this for initialization
 	void Start () {
         // Start resolves these by hierarchy path and child name, so renaming or moving any of them
         // makes Find return null and the .gameObject access throws.
-        Transform obj = GameObject.Find("UI Root (2D)/Camera/Panel/CenterAnchor/Buttons").transform;
+        Transform buttons = GameObject.Find("UI Root (2D)/Camera/Panel/CenterAnchor/Buttons").transform;
 
-        platformBtnObj = obj.Find("PlatformButton").gameObject;
-        deviceBtnObj = obj.Find("DeviceButton").gameObject;
-        changeBtnObj = obj.Find("ChangeButton").gameObject;
-        startBtnObj = obj.Find("StarButton").gameObject;
+        platformBtnObj = buttons.Find("PlatformButton").gameObject;
+        deviceBtnObj = buttons.Find("DeviceButton").gameObject;
+        changeBtnObj = buttons.Find("ChangeButton").gameObject;
+        startBtnObj = buttons.Find("StarButton").gameObject;
     }
 	
 	// Update is called once per frame
@@ -37,9 +37,9 @@ public class ChangeButton : MonoBehaviour {
     {
         platformBtnObj.SetActive(true);     //让按钮出现
         // Positions are local to the parent, so these coordinates shift with the Buttons object.
-        platformBtnObj.transform.localPosition = v1;
+        platformBtnObj.transform.localPosition = platformBtnPosition;
         deviceBtnObj.SetActive(true);   
-        deviceBtnObj.transform.localPosition = v2;
+        deviceBtnObj.transform.localPosition = deviceBtnPosition;
         // Hiding this object disables its own button until something reactivates it.
         changeBtnObj.SetActive(false);
         startBtnObj.SetActive(false);

@@ -215,13 +215,13 @@ public class CompareVersion : MonoBehaviour
     static void InitVersion()
     {
         //檢測更新文件 
-        string[] m_CheckVersion = null;
+        string[] localVersions = null;
 
-        m_CheckVersion = GetLoaclVersion().Split(',');
+        localVersions = GetLoaclVersion().Split(',');
 
-        localResourceVersion = m_CheckVersion[0];
-        localProgramVersion = m_CheckVersion[1];
-        currentProgramVersion = m_CheckVersion[1];
+        localResourceVersion = localVersions[0];
+        localProgramVersion = localVersions[1];
+        currentProgramVersion = localVersions[1];
 
         if (string.IsNullOrEmpty(PlayerPrefs.GetString("ResourceVersion")))
         {
@@ -325,10 +325,10 @@ public class CompareVersion : MonoBehaviour
 
 			if (wwwServerResource.isDone)
 			{
-				string[] temp = serverResourceVersion.Split(':');
-				File.WriteAllBytes(Application.persistentDataPath + "/version" + temp[1] + ".zip", wwwServerResource.bytes);
+				string[] versionParts = serverResourceVersion.Split(':');
+				File.WriteAllBytes(Application.persistentDataPath + "/version" + versionParts[1] + ".zip", wwwServerResource.bytes);
 
-                if (!UnPackFiles(Application.persistentDataPath + "/", Application.persistentDataPath + "/version" + temp[1] + ".zip"))
+                if (!UnPackFiles(Application.persistentDataPath + "/", Application.persistentDataPath + "/version" + versionParts[1] + ".zip"))
 				{
 					isDownloadFinish = false;
 					dialog.Open("资源文件解压失败,请重新下载游戏",null);
@@ -348,17 +348,17 @@ public class CompareVersion : MonoBehaviour
             if (!Directory.Exists(path)) Directory.CreateDirectory(path);
             path = Path.GetDirectoryName(path);
             ICSharpCode.SharpZipLib.Zip.ZipInputStream zis = new ICSharpCode.SharpZipLib.Zip.ZipInputStream(File.OpenRead(filePath));
-            ICSharpCode.SharpZipLib.Zip.ZipEntry zifChild;
-            while ((zifChild = zis.GetNextEntry()) != null)
+            ICSharpCode.SharpZipLib.Zip.ZipEntry entry;
+            while ((entry = zis.GetNextEntry()) != null)
             {
-                if (String.IsNullOrEmpty(zifChild.Name)) continue;
-                String filePathChild = Application.persistentDataPath + "/" + zifChild.Name;
+                if (String.IsNullOrEmpty(entry.Name)) continue;
+                String filePathChild = Application.persistentDataPath + "/" + entry.Name;
                 if (!IsInsideDirectory(Application.persistentDataPath, filePathChild)) continue;
-                if (zifChild.IsDirectory)
+                if (entry.IsDirectory)
                 {
                     Directory.CreateDirectory(filePathChild);
                 }
-                else if (zifChild.CompressedSize > 0)
+                else if (entry.CompressedSize > 0)
                 {
                     FileStream fs = File.Create(filePathChild);
                     int length = 2048;

@@ -5,10 +5,9 @@ public class DateUtil
     public static DateTime ConvertServerTimeToDateTime(long milliseconds)
     {
         DateTime timeStampStarts = new DateTime(1970, 1, 1);//UTC -0 时间 1970年1月1日 0点0分0秒
-        long serverTicks = timeStampStarts.Ticks;
-        long resultTicks = serverTicks + (8 * 3600000 + milliseconds) * 10000;
-        DateTime result = new DateTime(resultTicks);
-        return result;
+        long epochTicks = timeStampStarts.Ticks;
+        long resultTicks = epochTicks + (8 * 3600000 + milliseconds) * 10000;
+        return new DateTime(resultTicks);
     }
 
     /// <summary>

@@ -54,10 +54,9 @@ public class DynamicButtonMgr : MonoBehaviour {
 	}
 	
 	private static DynamicButtonMgr CreateSingleton() {
-		GameObject sound = new GameObject();
-		sound.name = "DynamicButtonMgr";
-		DynamicButtonMgr mgr = sound.AddComponent<DynamicButtonMgr>();
-		return mgr;
+		GameObject singleton = new GameObject();
+		singleton.name = "DynamicButtonMgr";
+		return singleton.AddComponent<DynamicButtonMgr>();
 	}
 
 	/// <summary>

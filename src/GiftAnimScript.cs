@@ -7,7 +7,7 @@ using System.Collections;
 /// </summary>
 public class GiftAnimScript : MonoBehaviour {
 	private bool isInited = false;
-	private bool flag = true;
+	private bool isLooping = true;
 
 	// Use this for initialization
 	void  Start () {
@@ -35,7 +35,7 @@ public class GiftAnimScript : MonoBehaviour {
 
 	void Change3() {
 		// Stop only ends the loop here, after the current tween finishes.
-		if(!flag) return;
+		if(!isLooping) return;
 		Hashtable hashtable = new Hashtable();
 		hashtable.Add("scale", new Vector3(0.95f, 1.05f, 0));
 		hashtable.Add("easetype", "linear");
@@ -46,19 +46,19 @@ public class GiftAnimScript : MonoBehaviour {
 	}
 
 	private void Stop() {
-		flag = false;
+		isLooping = false;
 	}
 
 	// Update is called once per frame
 	void  Update () {
-		// Runs on the first frame and whenever a reward refresh is flagged, then clears the flag.
+		// Runs on the first frame and whenever a reward refresh is flagged, then clears the isLooping.
 		if(isInited == false || Player.Instance.needRefreshReward){
 			Player.Instance.needRefreshReward = false;
 			if(Player.Instance.taskCount == 0) {
 				Stop();
 				gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
 			}else{
-				flag = true;
+				isLooping = true;
 				Change1();
 			}
 

@@ -106,7 +106,7 @@ public class ImageDownloader : MonoBehaviour
 
             if (CheckGifFile(www.bytes))
             {
-                AndroidUtil.GiftConvertPng(www.bytes, ImageDownloader.path + fileName);
+                AndroidUtil.GifConvertPng(www.bytes, ImageDownloader.path + fileName);
                 StartCoroutine(LoadLocalImage(fileName, texture));
             }
             else
