@@ -25,16 +25,16 @@ public class PositionConvert
     /// </summary>
     public static Vector3 Tk2dPosConvertNguiPos(Camera tk2dCamera, Camera nguiCamera, Vector3 tookit2dPosition)
     {
-        Vector3 temp = tk2dCamera.WorldToScreenPoint(tookit2dPosition); 
-        temp.z = 0;
-        return nguiCamera.ScreenToWorldPoint(temp);
+        Vector3 screenPos = tk2dCamera.WorldToScreenPoint(tookit2dPosition); 
+        screenPos.z = 0;
+        return nguiCamera.ScreenToWorldPoint(screenPos);
     }
     /// <summary>
     /// ngui转换tk2d坐标
     /// </summary>
     public static Vector3 NguiPosConvertTk2dPos(Camera tk2dCamera, Camera nguiCamera, Vector3 nguiPosition)
     {
-        Vector3 temp = nguiCamera.WorldToScreenPoint(nguiPosition);
-        return tk2dCamera.ScreenToWorldPoint(temp);
+        Vector3 screenPos = nguiCamera.WorldToScreenPoint(nguiPosition);
+        return tk2dCamera.ScreenToWorldPoint(screenPos);
     }
 }

@@ -50,28 +50,28 @@ public class PreparePanel : BaseDialog {
 	public void SetUp(int stageId) {
 		Player player = Player.Instance;
 		if (stageId != 0) {
-			int num = 0;
+			int starCount = 0;
 			if (stageId > 10000) {
 				PlayerBossStage playerBossStage = player.GetPlayerBossStage(stageId);
 				if (playerBossStage != null) {
-					num = playerBossStage.Star;
+					starCount = playerBossStage.Star;
 				}
 			} else {
 				int chapter = 0;
 				// Rounds up so that the last stage of a chapter stays in it: with 15 stages per
 				// chapter, stage 15 is chapter 1 and stage 16 is chapter 2.
 				if (stageId % Constants.chapterStageNum == 0) {
-					chapter = stageId / Constants.chapterStageNum;;
+					chapter = stageId / Constants.chapterStageNum;
 				}
 				else {
 					chapter = stageId / Constants.chapterStageNum + 1;
 				}
 				PlayerStage playerStage = player.GetPlayerStage(chapter,stageId);
 				if (playerStage != null) {
-					num = playerStage.Star;
+					starCount = playerStage.Star;
 				}
 			}
-			this.SetUp(stageId, num);
+			this.SetUp(stageId, starCount);
 		}
 	}
 	
@@ -192,11 +192,11 @@ public class PreparePanel : BaseDialog {
 		}
 
 		//第一步，轮询出所有含有技能的道具，如果含有技能，保存基础信息
-		List<StageGoods> sgldList = curStage.GetGoodsList ();
+		List<StageGoods> stageGoodsList = curStage.GetGoodsList ();
 		List<StageGoods> skillGoodsList = new List<StageGoods> ();
 		
 		// Only stage goods whose skill type is 2 get a skill button.
-		foreach (var sg in sgldList) {
+		foreach (var sg in stageGoodsList) {
 			Goods goods = ResourcesMgr.Instance.GetGoods(sg.Id);
 			Item item = ResourcesMgr.Instance.GetItem(goods.ItemId);
 			SkillInfo skillInfo = ResourcesMgr.Instance.GetSkillInfo(item.SkillId);

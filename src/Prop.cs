@@ -42,11 +42,11 @@ public class Prop : MonoBehaviour {
 		}
 	}
 	
-	private void SetActive(bool flag)
+	private void SetActive(bool visible)
 	{
-		propSprite.gameObject.SetActive(flag);
-		propNumber.gameObject.SetActive(flag);
-		boxCollider.enabled = flag;
+		propSprite.gameObject.SetActive(visible);
+		propNumber.gameObject.SetActive(visible);
+		boxCollider.enabled = visible;
 	}
 	// Use this for initialization
 	void Start () {

@@ -151,18 +151,18 @@ public class RoleShopNew : BaseDialog
     }
     public void FullLevelButton()
     {
-        Goods temGoods = null;
+        Goods cannonGoods = null;
         foreach (var goods in ResourcesMgr.Instance.GoodsList)
         {
             if (goods.ItemType == ItemType.Cannon && ResourcesMgr.Instance.GetItem(goods.ItemId).CannonId == Player.Instance.CurCannonId)
             {
-                temGoods = goods;
+                cannonGoods = goods;
                 break;
             }
         }
-        if (temGoods != null)
+        if (cannonGoods != null)
         {
-            _goods = ResourcesMgr.Instance.GetGoods(temGoods.Id + 32);
+            _goods = ResourcesMgr.Instance.GetGoods(cannonGoods.Id + 32);
         }
         else
         {

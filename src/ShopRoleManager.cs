@@ -9,12 +9,12 @@ public class ShopRoleManager : MonoBehaviour
 	
 	private bool isInited;
 	
-	private Transform parentTrans1;//diamondInfo
-	private Transform parentTrans2;//liveInfo
-	private Transform parentTrans3;//goldInfo
-	private GameObject gameObj1;
-	private GameObject gameObj2;
-	private GameObject gameObj3;
+	private Transform diamondInfoParent;
+	private Transform liveInfosParent;
+	private Transform goldInfosParent;
+	private GameObject diamondInfoObj;
+	private GameObject liveInfosObj;
+	private GameObject goldInfosObj;
 	
 	private ShopRoleHeadCell[] shopRoleHeadCells = new ShopRoleHeadCell[3];
 	
@@ -50,9 +50,9 @@ public class ShopRoleManager : MonoBehaviour
 		powerInfo = transform.Find("Skill/PowerInfo").GetComponent<ShopRolePowerInfo>();
 		powerInfo.SetRoleManager(this);
 		RefreshRoleCell(curShopRoleHeadCell);
-			gameObj1 = GameObject.Find("/UIRoot/Camera/Panel/TopAnchor/DiamondInfo");
-			gameObj2 = GameObject.Find("/UIRoot/Camera/Panel/TLAnchor/LiveInfos");
-			gameObj3 = GameObject.Find("/UIRoot/Camera/Panel/TRAnchor/GoldInfos");
+			diamondInfoObj = GameObject.Find("/UIRoot/Camera/Panel/TopAnchor/DiamondInfo");
+			liveInfosObj = GameObject.Find("/UIRoot/Camera/Panel/TLAnchor/LiveInfos");
+			goldInfosObj = GameObject.Find("/UIRoot/Camera/Panel/TRAnchor/GoldInfos");
 			
 			
 			Messenger.AddListener("RefreshRoleCell",RefreshRoleCell);
@@ -177,18 +177,18 @@ public class ShopRoleManager : MonoBehaviour
 	
 	private void SetTopTitle()
 	{
-		this.parentTrans1=gameObj1.transform.parent;
-		this.parentTrans2=gameObj2.transform.parent;
-		this.parentTrans3=gameObj3.transform.parent;
-		gameObj1.transform.parent=this.transform;
-		gameObj2.transform.parent=this.transform;
-		gameObj3.transform.parent=this.transform;
+		this.diamondInfoParent=diamondInfoObj.transform.parent;
+		this.liveInfosParent=liveInfosObj.transform.parent;
+		this.goldInfosParent=goldInfosObj.transform.parent;
+		diamondInfoObj.transform.parent=this.transform;
+		liveInfosObj.transform.parent=this.transform;
+		goldInfosObj.transform.parent=this.transform;
 	}
 	
 	private void ResetTopTitle()
 	{
-		gameObj1.transform.parent=this.parentTrans1;
-		gameObj2.transform.parent=this.parentTrans2;
-		gameObj3.transform.parent=this.parentTrans3;
+		diamondInfoObj.transform.parent=this.diamondInfoParent;
+		liveInfosObj.transform.parent=this.liveInfosParent;
+		goldInfosObj.transform.parent=this.goldInfosParent;
 	}
 }

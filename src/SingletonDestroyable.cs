@@ -22,8 +22,8 @@ public class SingletonDestroyable<T>: MonoBehaviour where T : SingletonDestroyab
                     {
                         UnityEngine.Debug.LogError("You have more than one " + typeof(T).Name +
                                                    " in the scene. You only need 1, it's a singleton!");
-                        foreach (T type in ts)
-                            Destroy(type.gameObject);
+                        foreach (T duplicate in ts)
+                            Destroy(duplicate.gameObject);
                     }
                 }
                 _mInstance = new GameObject(typeof(T).Name, typeof(T)).GetComponent<T>();

@@ -28,7 +28,7 @@ public class SkillButton : MonoBehaviour {
 	
 	public UILabel skillNameLabel;
 
-	private bool skillFlag = false;
+	private bool isChosen = false;
 
 	public UILabel lockLabel;
 	
@@ -65,7 +65,7 @@ public class SkillButton : MonoBehaviour {
 		unlockObj.SetActive(!isUnLock);
 		lockedSprite.SetActive(!isUnLock);
 
-		skillFlag = false;
+		isChosen = false;
 		Player.Instance.PrepareMoney = Player.Instance.GetGold();
 		Player.Instance.PrepareGoodsList.Clear();
 	}
@@ -95,14 +95,14 @@ public class SkillButton : MonoBehaviour {
 	public void buyButton()
 	{
 		ButtonAnim ();
-		if(!skillFlag)
+		if(!isChosen)
 		{
 			if(Player.Instance.PrepareMoney >= (int)_goods.Price)
 			{
 				Player.Instance.PrepareMoney -= (int)_goods.Price;
-				this.checkMarkSprite.gameObject.SetActive(!skillFlag);
+				this.checkMarkSprite.gameObject.SetActive(!isChosen);
 				Player.Instance.PrepareGoodsList.Add(_goods);
-				this.skillFlag = !skillFlag;
+				this.isChosen = !isChosen;
 				
 				Messenger<int>.Broadcast("GoldLabelRefresh",Player.Instance.PrepareMoney);
 			}
@@ -113,9 +113,9 @@ public class SkillButton : MonoBehaviour {
 		}
 		else {
 			Player.Instance.PrepareMoney += (int)_goods.Price;
-			this.checkMarkSprite.gameObject.SetActive(!skillFlag);
+			this.checkMarkSprite.gameObject.SetActive(!isChosen);
 			Player.Instance.PrepareGoodsList.Remove(_goods);
-			this.skillFlag = !skillFlag;
+			this.isChosen = !isChosen;
 			
 			Messenger<int>.Broadcast("GoldLabelRefresh",Player.Instance.PrepareMoney);
 		}

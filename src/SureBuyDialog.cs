@@ -10,13 +10,13 @@ public class SureBuyDialog : MonoBehaviour
     public TweenPosition mTween;
 
     BonusDialog bonus;
-    GoldShop goldItemMgr;
+    GoldShop goldShop;
     int myGoodsId;
 
     void Awake()
     {
         bonus = GameObject.Find("PlatformPay").transform.Find("BonusDialog").GetComponent<BonusDialog>();
-        goldItemMgr = GameObject.Find("/UIRoot/Camera/Panel/CenterAnchor").transform.Find("Shop/GoldShop").GetComponent<GoldShop>();
+        goldShop = GameObject.Find("/UIRoot/Camera/Panel/CenterAnchor").transform.Find("Shop/GoldShop").GetComponent<GoldShop>();
     }
 
     public void SetUp(int goodsId)
@@ -27,17 +27,17 @@ public class SureBuyDialog : MonoBehaviour
         nameLabel.text = goods.Name;
         var itemGift = ResourcesMgr.Instance.GetItemGiftByItemId(goods.ItemId);
         var dic = itemGift.ItemDic;
-        string itemShit = string.Empty;
+        string itemText = string.Empty;
         foreach (var pair in dic)
         {
-            itemShit += pair.Key.Name + "x" + pair.Value;
-            itemShit += "  ";
+            itemText += pair.Key.Name + "x" + pair.Value;
+            itemText += "  ";
         }
-        if (itemShit.Length >= 2)
+        if (itemText.Length >= 2)
         {
-            itemShit = itemShit.Substring(0, itemShit.Length-2);
+            itemText = itemText.Substring(0, itemText.Length-2);
         }
-        itemLabel.text = itemShit;
+        itemLabel.text = itemText;
         priceLabel.text = goods.Price.ToString();
         switch (goodsId)
         {
@@ -71,7 +71,7 @@ public class SureBuyDialog : MonoBehaviour
         }
         catch (ResponseException)
         {
-            goldItemMgr.Open();
+            goldShop.Open();
         }
     }
 

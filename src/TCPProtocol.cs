@@ -83,7 +83,7 @@ public class TCPProtocol : Protocol
             // and sends on the new connection.
             if(socket.Poll(10000, System.Net.Sockets.SelectMode.SelectWrite))
             {
-                int error = socket.Send(newData);
+                socket.Send(newData);
             }
             else
             {
