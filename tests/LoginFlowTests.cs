@@ -158,7 +158,7 @@ public class LoginFlowTests
 		try
 		{
 			game.Run("wait 0.1");
-			using (NetConsoleCapture console = new NetConsoleCapture())
+			using (ConsoleCapture console = new ConsoleCapture())
 			{
 				platform.GetComponent<PlatformButton>().Login();
 				Assert.Contains("currentActivity.Call Login(", console.Text);

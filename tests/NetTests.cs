@@ -117,7 +117,7 @@ public class NetTests
 		File.Delete(path);
 		uploader.Upload();
 		File.WriteAllLines(path, lines);
-		using (NetConsoleCapture console = new NetConsoleCapture())
+		using (ConsoleCapture console = new ConsoleCapture())
 		{
 			Assert.True(game.WaitUntil(() => console.Text.Contains(lines[0]), 7), "no upload within 7 s");
 		}
@@ -323,13 +323,13 @@ static class NetHelp
 }
 
 // What the game writes to the console while it is open.
-sealed class NetConsoleCapture : IDisposable
+sealed class ConsoleCapture : IDisposable
 {
 	readonly TextWriter old = Console.Out;
 	readonly StringWriter text = new StringWriter();
 	readonly TextWriter sync;
 
-	public NetConsoleCapture()
+	public ConsoleCapture()
 	{
 		sync = TextWriter.Synchronized(text);
 		Console.SetOut(sync);

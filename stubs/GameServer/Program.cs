@@ -31,7 +31,7 @@ class Conn { public NetworkStream S; public string PlayerId; }
 
 static class GameServer
 {
-	static readonly object L = new object();
+	static readonly object sync = new object();
 	static readonly Dictionary<string, PlayerRec> players = new Dictionary<string, PlayerRec>();
 	static readonly Dictionary<string, string> accounts = new Dictionary<string, string>();	// device or platform id → player id
 	static readonly Dictionary<string, string> tokens = new Dictionary<string, string>();	// game auth → player id (null before LOGIN)
@@ -128,7 +128,7 @@ static class GameServer
 			JObject a = new JObject();
 			string who = "-";
 			int ret;
-			lock (L)
+			lock (sync)
 			{
 				try { ret = Command(q, a, ref who); }
 				catch (Exception) { ret = 1005; }
@@ -339,7 +339,7 @@ static class GameServer
 			{
 				RequestMsg req = Decode<RequestMsg>(body);
 				int ret;
-				lock (L)
+				lock (sync)
 				{
 					try { ret = Tcp(c, req); }
 					catch (Exception) { ret = 1005; }
@@ -350,7 +350,7 @@ static class GameServer
 			}
 		}
 		catch (Exception e) { Console.WriteLine("TCP connection closed: " + e.Message); }
-		lock (L)
+		lock (sync)
 		{
 			Conn o;
 			if (c.PlayerId != null && online.TryGetValue(c.PlayerId, out o) && o == c) online.Remove(c.PlayerId);
@@ -385,7 +385,7 @@ static class GameServer
 		while ((line = Console.ReadLine()) != null)
 		{
 			string[] w = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-			lock (L)
+			lock (sync)
 			{
 				PlayerRec p;
 				if (w.Length < 3 || !players.TryGetValue(w[1], out p))

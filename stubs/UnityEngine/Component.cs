@@ -43,52 +43,52 @@ namespace UnityEngine
 
 	public class Transform : Component, IEnumerable
 	{
-		Transform up;
+		Transform parentTransform;
 		internal readonly List<Transform> children = new List<Transform>();
 
 		public Vector3 localPosition { get; set; }
 		public Quaternion localRotation { get; set; } = Quaternion.identity;
 		public Vector3 localScale { get; set; } = Vector3.one;
 
-		public Transform parent { get { return up; } set { SetParent(value); } }
-		public Transform root { get { return up == null ? this : up.root; } }
+		public Transform parent { get { return parentTransform; } set { SetParent(value); } }
+		public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
 		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
 		internal void Attach(Transform p)
 		{
-			if (up != null) up.children.Remove(this); else EngineHost.roots.Remove(go);
-			up = p;
+			if (parentTransform != null) parentTransform.children.Remove(this); else EngineHost.roots.Remove(go);
+			parentTransform = p;
 			if (p != null) p.children.Add(this); else EngineHost.roots.Add(go);
 		}
 
 		public void SetParent(Transform p)
 		{
-			if (p == up) return;
+			if (p == parentTransform) return;
 			bool was = go.activeInHierarchy;
 			Vector3 pos = position, scale = lossyScale;
 			Quaternion rot = rotation;
 			Attach(p);
 			position = pos;
 			rotation = rot;
-			localScale = up == null ? scale : Div(scale, up.lossyScale);
+			localScale = parentTransform == null ? scale : Div(scale, parentTransform.lossyScale);
 			if (was != go.activeInHierarchy) EngineHost.Propagate(go, !was);
 		}
 
 		public Vector3 position
 		{
-			get { return up == null ? localPosition : up.TransformPoint(localPosition); }
-			set { localPosition = up == null ? value : up.InverseTransformPoint(value); }
+			get { return parentTransform == null ? localPosition : parentTransform.TransformPoint(localPosition); }
+			set { localPosition = parentTransform == null ? value : parentTransform.InverseTransformPoint(value); }
 		}
 
 		public Quaternion rotation
 		{
-			get { return up == null ? localRotation : up.rotation * localRotation; }
-			set { localRotation = up == null ? value : Quaternion.Inverse(up.rotation) * value; }
+			get { return parentTransform == null ? localRotation : parentTransform.rotation * localRotation; }
+			set { localRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
 		}
 
-		public Vector3 lossyScale { get { return up == null ? localScale : Vector3.Scale(up.lossyScale, localScale); } }
+		public Vector3 lossyScale { get { return parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale); } }
 
 		public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
 		public Vector3 InverseTransformPoint(Vector3 p) { return Div(Quaternion.Inverse(rotation) * (p - position), lossyScale); }
@@ -98,7 +98,7 @@ namespace UnityEngine
 			return new Vector3(b.x == 0 ? 0 : a.x / b.x, b.y == 0 ? 0 : a.y / b.y, b.z == 0 ? 0 : a.z / b.z);
 		}
 
-		// Placeholder rule 1: the object at the path, active or not; missing parts are made as blank placeholders.
+		// The object at the path, active or not; missing parts are made as blank placeholders.
 		public Transform Find(string name) { return Walk(name.Split('/').Where(s => s.Length > 0), true); }
 		public Transform FindChild(string name) { return Find(name); }
 

@@ -1,4 +1,4 @@
-// Stand-in for the Unity player loop: scenes, frames, lifecycle messages by reflection, coroutines, Invoke, destroys and placeholder rule 3.
+// Stand-in for the Unity player loop: scenes, frames, lifecycle messages by reflection, coroutines, Invoke, destroys and placeholder children for empty public fields.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -108,14 +108,14 @@ namespace UnityEngine
 				y = co.routine.Current;
 			}
 			catch (Exception e) { co.done = true; Debug.LogError(e); return; }
-			var e2 = y as IEnumerator;
-			if (e2 != null) y = co.owner.StartCoroutine(e2);
+			var nested = y as IEnumerator;
+			if (nested != null) y = co.owner.StartCoroutine(nested);
 			var w = y as WaitForSeconds;
 			if (w != null) co.until = Time.time + w.seconds;
 			co.wait = y;
 		}
 
-		// A component was added (AddComponent or Instantiate): during a scene build its rule-3 fields and Awake wait for the build's end.
+		// A component was added (AddComponent or Instantiate): during a scene build its placeholder fields and Awake wait for the build's end.
 		internal static void Added(Component c, bool fill)
 		{
 			if (building != null) { building.Add(c); return; }
@@ -123,7 +123,7 @@ namespace UnityEngine
 			Wake(c);
 		}
 
-		// Placeholder rule 3: each public field still null of type GameObject, Transform or a stand-in component gets a child named after it.
+		// Each public field still null of type GameObject, Transform or a stand-in component gets a child named after it.
 		static void Fill(Component c)
 		{
 			if (fillDepth >= 3 || c.destroyed) return;

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.GameObject: components, activation, SendMessage and path lookup (placeholder rules 1, 2 and 4).
+// Stand-in for UnityEngine.GameObject: components, activation, SendMessage and path lookup (missing parts of a path are made as blank placeholders; a placeholder gets the single component asked of it; plural lookups return only what exists).
 using System;
 using System.Collections.Generic;
 using System.Linq;
