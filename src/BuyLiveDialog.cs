@@ -88,7 +88,7 @@ public class BuyLiveDialog : BaseDialog
 		buyLiveItem2.Refresh(ResourcesMgr.Instance.GetGoods(70));
 		buyLiveItem3.Refresh(ResourcesMgr.Instance.GetGoods(71));
          
-		if(Player.Instance.Live>=30)
+		if(Player.Instance.Live>=Constants.maxLiveAmount)
 		{
 			timeLabelsObj.SetActive(false);
 			enoughtLabelObj.SetActive(true);
@@ -107,7 +107,7 @@ public class BuyLiveDialog : BaseDialog
 		{
 			closeBtnObj.SetActive(false);
 			buyBtnObj.SetActive(true);
-			priceLabel.text = (int)((30-Player.Instance.Live)*1.8)+"";
+			priceLabel.text = (int)((Constants.maxLiveAmount-Player.Instance.Live)*1.8)+"";
 		}
 		
 		

@@ -27,7 +27,7 @@ public class BuyLiveTimeLabel : MonoBehaviour {
 
 		// The countdown only runs below 30 lives; Stop before Start keeps a single copy of the
 		// coroutine alive.
-		if(Player.Instance.Live < 30) {
+		if(Player.Instance.Live < Constants.maxLiveAmount) {
 			StopCoroutine("RefreshBuyLiveTimeLabel");
 			StartCoroutine("RefreshBuyLiveTimeLabel");
 		}
@@ -35,16 +35,16 @@ public class BuyLiveTimeLabel : MonoBehaviour {
 
 	private IEnumerator RefreshBuyLiveTimeLabel() {
 		var player = Player.Instance;
-		if(player.Live < 30) {
+		if(player.Live < Constants.maxLiveAmount) {
 			var span = System.DateTime.Now - player.LiveUpdateTime;
 			int totalMinutes = (int)span.TotalMinutes;
 			// Lives regained while away, one per liveCdTime seconds counted in whole minutes; with
 			// a 300 second cooldown, 17 minutes gives 3.
 			int addLive = totalMinutes / (Constants.liveCdTime/60);
 			if(addLive > 0) {
-				if(player.Live + addLive > 30) {
+				if(player.Live + addLive > Constants.maxLiveAmount) {
 					// Caps the refill so lives never exceed 30.
-					player.AddLive(30 - player.Live);
+					player.AddLive(Constants.maxLiveAmount - player.Live);
 				} else {
 					player.AddLive(addLive);
 				}
@@ -55,13 +55,13 @@ public class BuyLiveTimeLabel : MonoBehaviour {
 				buyLiveDialog.Refresh();
 			}
 
-			if(player.Live < 30){
+			if(player.Live < Constants.maxLiveAmount){
 				span = System.DateTime.Now - player.LiveUpdateTime;
 				int totalSeconds = (int)span.TotalSeconds;
-				int liveDetal = 30 - player.Live;
+				int liveDetal = Constants.maxLiveAmount - player.Live;
 				// Seconds until full, assuming 300 seconds per life; 2 lives missing and 100
 				// seconds elapsed gives 500, shown as 00:08:20.
-				int timeDetal = liveDetal * 300 - totalSeconds;
+				int timeDetal = liveDetal * Constants.liveCdTime - totalSeconds;
 				int hours = timeDetal / 3600;
 	            int minutes = (timeDetal - hours * 3600) / 60;
 	            int seconds = timeDetal - hours * 3600 - minutes * 60;
