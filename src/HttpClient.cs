@@ -31,9 +31,7 @@ public class HttpClient : MonoBehaviour
 		go.name="HttpClient";
 		DontDestroyOnLoad(go);
 		
-		HttpClient hc=go.AddComponent<HttpClient>() ;	
-		
-		return hc;
+		return go.AddComponent<HttpClient>();
 	}
 	
 	public static ServerAddress authServerAddress;//验证服务器地址

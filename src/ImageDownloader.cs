@@ -71,9 +71,7 @@ public class ImageDownloader : MonoBehaviour
         }
         GameObject singleton = new GameObject();
         singleton.name = "ImageDownload";
-        ImageDownloader helperInstance
-            = singleton.AddComponent<ImageDownloader>() as ImageDownloader;
-        return helperInstance;
+        return singleton.AddComponent<ImageDownloader>();
     }
 
     /// <summary>

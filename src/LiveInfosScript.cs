@@ -20,7 +20,7 @@ public class LiveInfosScript : MonoBehaviour {
 
 	// Use this for initialization
 	void  Start () {
-		lives = (UISprite[])liveMgr.GetComponentsInChildren<UISprite>();
+		lives = liveMgr.GetComponentsInChildren<UISprite>();
 		offsetX = liveParticle.transform.localPosition.x - lives[0].transform.localPosition.x;
 		offsetY = liveParticle.transform.localPosition.y - lives[0].transform.localPosition.y;
 		StartCoroutine("Countdown");
@@ -81,7 +81,6 @@ public class LiveInfosScript : MonoBehaviour {
 
 	private void UpdateLives() {
 		Player player = Player.Instance;
-		bool curblink = false;
 		int playerLive = Player.Instance.Live;
 		amountLabel.text = playerLive + string.Empty;
 		if(playerLive < Constants.maxLiveAmount){

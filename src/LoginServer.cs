@@ -63,7 +63,7 @@ public class LoginServer : MonoBehaviour
 		{
 			TimeSpan ts = DateTime.Now-startTime;
 			float ms = (float)ts.TotalMilliseconds;
-			float sec = (float)ms/(float)1000;
+			float sec = ms/1000;
 
 			if(step1move && bar.value<0.2f)
 			{
@@ -208,15 +208,15 @@ public class LoginServer : MonoBehaviour
 				player.IsAuthed = true;
 				
 				// 是否需要进入大版本更新
-				int isNeedUpdateBigVersion = VersionController.CheckVersion(VersionController.GetVersion(), version);
+				int versionCheck = VersionController.CheckVersion(VersionController.GetVersion(), version);
 
-				if(isNeedUpdateBigVersion == 2 && !url.Equals("null"))
+				if(versionCheck == 2 && !url.Equals("null"))
 				{
 					StartCoroutine(Downloader(loginParamMap,authRespDataDic));
 				}
 				else
 				{
-					if(isNeedUpdateBigVersion==1)
+					if(versionCheck==1)
 					{
 						hasBigVersion = true;
 						continueEnter = false;
@@ -247,14 +247,14 @@ public class LoginServer : MonoBehaviour
 		
 	}
 
-	void setStepMove(bool t1, bool t2, bool t3, bool t4, bool t5)
+	void setStepMove(bool step1, bool step2, bool step3, bool step4, bool step5)
 	{
 		startTime = DateTime.Now;
-		step1move = t1;
-		step2move = t2;
-		step3move = t3;
-		step4move = t4;
-		step5move = t5;
+		step1move = step1;
+		step2move = step2;
+		step3move = step3;
+		step4move = step4;
+		step5move = step5;
 	}
 	
 	void Login(Map<string, object> loginParamMap, Dictionary<string, object> authRespDataDic)

@@ -27,7 +27,7 @@ public class MainSceneGuide : MonoBehaviour
     private Transform playButtonTrans;
     private UIButton continueButton;         // 引导过程中需要点击继续按钮才能消失的对白
     private UISprite maskSprite;             // 剧情对白的遮罩图片
-    private ParticleSystem myPar;            // 添加按钮光效
+    private ParticleSystem levelButtonParticle;            // 添加按钮光效
     private GameObject maskBtnObj;           // Masking的隐藏当对话框打开时
 
     private bool isInited = false;
@@ -81,7 +81,7 @@ public class MainSceneGuide : MonoBehaviour
             maskSprite = GameObject.Find("/UIRoot").transform.Find("GuidePanel/Talking/MaskButton/Background").
                 GetComponent<UISprite>();
             maskBtnObj = talkingObj.transform.Find("MaskButton").gameObject;
-            myPar = GameObject.Find("UIRoot/LevelChooseMap/LevelChooseController").
+            levelButtonParticle = GameObject.Find("UIRoot/LevelChooseMap/LevelChooseController").
                 transform.Find("Buttons/VFX_scal_guanqia").GetComponent<ParticleSystem>();
 
             // These listeners are removed in OnDestroy. Any other script can broadcast

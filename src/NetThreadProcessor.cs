@@ -117,7 +117,7 @@ public class NetThreadProcessor  {
 		}
 	}
 
-	public void StartTread() {
+	public void StartThread() {
         Thread thread = new Thread(new ThreadStart(() => {
 			try {
 				startTime = DateTime.Now;
@@ -174,6 +174,6 @@ public class NetThreadProcessor  {
 
 	public void OpenLoadAndStartThread(int second) {
 		OpenLoad(second);
-		StartTread();
+		StartThread();
 	}
 }

@@ -160,7 +160,7 @@ public class NetworkCommunication {
 	private void SendCallback(IAsyncResult result) {
         Socket s = (Socket)result.AsyncState;
 		try {
-			int i = s.EndSend(result);
+			s.EndSend(result);
 		}
 		catch (Exception) {
 			sendSucc = false;

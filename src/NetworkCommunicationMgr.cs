@@ -33,7 +33,6 @@ public class DataWrap {
 /// </summary>
 public class NetworkCommunicationMgr {
 	private NetworkCommunicationMgr() {
-		Dictionary<SERVER, NetworkCommunication> dict = this.dict;
 		foreach (SERVER server in Enum.GetValues(typeof(SERVER))) {
 			dict.Add(server, new NetworkCommunication(server));
 		}
@@ -146,8 +145,7 @@ public class NetworkCommunicationMgr {
 				return null;
 			}
 			int t2 = milliseconds - (int)(DateTime.Now - start).TotalMilliseconds;
-			DataPackage rt = DequeueBlock(serverPushDatadic, queue, t2);
-			return rt;
+			return DequeueBlock(serverPushDatadic, queue, t2);
 		}
 		finally {
 			Monitor.Exit(serverPushDatadic);

@@ -9,10 +9,7 @@ public class PayScript : MonoBehaviour
     {
         if (!isStarted)
         {
-            PlatformPay pay = null;
-
-            pay = gameObject.AddComponent<AndroidPlatformPay>();
-            PlatformPay.SetPlatformPay(pay);
+            PlatformPay.SetPlatformPay(gameObject.AddComponent<AndroidPlatformPay>());
 
             DontDestroyOnLoad(gameObject);
             isStarted = true;
