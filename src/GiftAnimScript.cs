@@ -51,7 +51,7 @@ public class GiftAnimScript : MonoBehaviour {
 
 	// Update is called once per frame
 	void  Update () {
-		// Runs on the first frame and whenever a reward refresh is flagged, then clears the isLooping.
+		// Runs on the first frame and whenever a reward refresh is flagged, then clears the flag.
 		if(isInited == false || Player.Instance.needRefreshReward){
 			Player.Instance.needRefreshReward = false;
 			if(Player.Instance.taskCount == 0) {
